@@ -1,0 +1,47 @@
+using UnityEngine;
+
+public class Boss5Rocket1 : MonoBehaviour
+{
+    private GameObject player;
+
+    private Rigidbody2D rigidBody2D;
+    private Vector2 velocity;
+
+    public GameObject explosion;
+
+    void Start()
+    {
+        player = GameObject.Find("Player");
+        rigidBody2D = GetComponent<Rigidbody2D>();
+
+        // Rotate
+        var dir = player.GetComponent<BoxCollider2D>().bounds.center - transform.position;
+        var dir2 = new Vector3(dir.x, dir.y, dir.z);
+        // Atan2 gives the aim angle in degrees from the x axis, e.g. target up-right at (1,1)
+        // gives 45.
+        var angle = ((Mathf.Atan2(dir2.y, dir2.x) * Mathf.Rad2Deg));
+        Quaternion angleAxis = Quaternion.AngleAxis(angle, Vector3.forward);
+
+        transform.rotation = angleAxis;
+
+        // Go to player
+        Vector3 velocity_2 = new Vector2(Mathf.Cos(transform.eulerAngles.z * Mathf.Deg2Rad), Mathf.Sin(transform.eulerAngles.z * Mathf.Deg2Rad));
+        velocity = velocity_2 * 10f;
+    }
+
+    /// <summary>
+    /// Velocity is reapplied every physics step so gravity or drag never changes the fixed course.
+    /// </summary>
+    void FixedUpdate()
+    {
+        rigidBody2D.velocity = velocity;
+    }
+
+    void OnCollisionEnter2D(Collision2D collision)
+    {
+        // Any collision detonates the rocket, not only hitting the player.
+        Instantiate(explosion, GetComponent<BoxCollider2D>().bounds.center, transform.rotation);
+        CameraController.CameraShake(0.5f, 0.25f);
+        Destroy(gameObject);
+    }
+}
