@@ -80,6 +80,12 @@ public static class Program
             Console.WriteLine("call takes Component.Method, e.g. call MainMenu.StartButtonOnClick");
             return;
         }
+        if (TitleScene.Controls.TryGetValue(argument, out GameObject control) && SceneManager.GetActiveScene().name == "Menu"
+            && (!control.activeInHierarchy || control.GetComponent<Selectable>() != null && !control.GetComponent<Selectable>().interactable))
+        {
+            Console.WriteLine("the control for " + argument + " is not shown or not usable");
+            return;
+        }
         MonoBehaviour target = null;
         foreach (GameObject g in Host.Objects())
         {

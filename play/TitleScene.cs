@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -17,6 +18,12 @@ public static class TitleScene
         "Menu", "Opening", "Level 1", "Level 2", "Level 3", "Level 4", "Level 5", "Ending", "Credit",
         "Menu Demo", "Opening Demo", "Level 1 Demo", "Credit Demo"
     };
+
+    /// <summary>
+    /// The control each UI event handler is wired to, as the inspector would wire it: a user reaches the
+    /// handler only while that control is shown and usable.
+    /// </summary>
+    public static readonly Dictionary<string, GameObject> Controls = new Dictionary<string, GameObject>();
 
     public static void AddScenes()
     {
@@ -39,6 +46,7 @@ public static class TitleScene
 
     public static void Build()
     {
+        Controls.Clear();
         new GameObject("Game Data").AddComponent<GameData>();
         new GameObject("Setting Data").AddComponent<SettingData>();
 
@@ -153,6 +161,35 @@ public static class TitleScene
         settingMenu.confirmApplyText.SetActive(false);
         settingMenu.confirmPreviewText.SetActive(false);
         settingMenu.confirmCountdownText.SetActive(false);
+
+        Wire(mainMenu.startButton.gameObject, "MainMenu.StartButtonPointerEnter", "MainMenu.StartButtonOnClick");
+        Wire(mainMenu.galleryButton.gameObject, "MainMenu.GalleryButtonPointerEnter", "MainMenu.GalleryButtonOnClick");
+        Wire(mainMenu.settingButton.gameObject, "MainMenu.SettingButtonPointerEnter", "MainMenu.SettingButtonOnClick");
+        Wire(mainMenu.quitButton.gameObject, "MainMenu.QuitButtonPointerEnter", "MainMenu.QuitButtonOnClick");
+        Wire(mainMenu.confirmPanel, "MainMenu.QuitConfirmButtonOnClick", "MainMenu.QuitCancelButtonOnClick");
+        Wire(stagePanel, "StageMenu.Back");
+        Wire(stageMenu.nextButton, "StageMenu.NextButton");
+        Wire(stageMenu.lastButton, "StageMenu.LastButton");
+        Wire(stageMenu.levelButton, "StageMenu.LevelButton");
+        Wire(stageMenu.DifficultyPanel, "StageMenu.EasyButton", "StageMenu.NormalButton", "StageMenu.HardButton", "StageMenu.DifficultyBack");
+        Wire(stageMenu.ConfirmPanel, "StageMenu.Confirm", "StageMenu.Cancel");
+        Wire(galleryMenu.cgButtonPanel, "GalleryMenu.CG");
+        Wire(galleryMenu.cgPlayer, "GalleryMenu.CGPlayer");
+        Wire(galleryMenu.backButton, "GalleryMenu.Back");
+        for (int i = 0; i < 16; i++)
+        {
+            Wire(galleryMenu.cgButton[i], "GalleryMenu.CG" + i);
+        }
+        Wire(settingPanel, "SettingMenu.Delete", "SettingMenu.Default", "SettingMenu.Apply", "SettingMenu.Back");
+        Wire(settingMenu.confirmPanel, "SettingMenu.Confirm", "SettingMenu.Cancel");
+    }
+
+    static void Wire(GameObject control, params string[] handlers)
+    {
+        foreach (string handler in handlers)
+        {
+            Controls[handler] = control;
+        }
     }
 
     static GameObject Child(string name, GameObject parent)
@@ -219,7 +256,8 @@ public static class TitleScene
                 language.CN = texts[3];
             }
         }
-        label.text = dropdown.options[0].text;
+        dropdown.captionText = label;
+        dropdown.value = 0;
         return dropdown;
     }
 

@@ -65,13 +65,23 @@ namespace UnityEngine.UI
 
         int selected;
 
+        /// <summary>Host side: the caption, which shows the chosen option.</summary>
+        public Text captionText;
+
         public List<OptionData> options { get; } = new List<OptionData>();
 
         /// <summary>Kept within the options, as in Unity.</summary>
         public int value
         {
             get { return selected; }
-            set { selected = options.Count == 0 ? 0 : System.Math.Clamp(value, 0, options.Count - 1); }
+            set
+            {
+                selected = options.Count == 0 ? 0 : System.Math.Clamp(value, 0, options.Count - 1);
+                if (captionText != null && options.Count > 0)
+                {
+                    captionText.text = options[selected].text;
+                }
+            }
         }
     }
 
