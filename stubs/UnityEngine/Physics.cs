@@ -261,7 +261,8 @@ namespace UnityEngine
             return list;
         }
 
-        // Queries: triggers included, nearest first; a shape that starts inside a collider hits it at 0.
+        // Queries: triggers included, nearest first. An overlap query hits what it touches; a cast hits what it
+        // meets on its way, from distance 0 where it starts touching.
 
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
         {
@@ -325,7 +326,13 @@ namespace UnityEngine
                 float minX = b.min.x - size.x / 2, maxX = b.max.x + size.x / 2;
                 float minY = b.min.y - size.y / 2, maxY = b.max.y + size.y / 2;
                 float enter = 0, exit = distance;
-                if (!Slab(origin.x, d.x, minX, maxX, ref enter, ref exit) || !Slab(origin.y, d.y, minY, maxY, ref enter, ref exit))
+                bool sweep = distance > 0 && (d.x != 0 || d.y != 0);
+                if (!Slab(origin.x, d.x, minX, maxX, sweep, ref enter, ref exit) || !Slab(origin.y, d.y, minY, maxY, sweep, ref enter, ref exit))
+                {
+                    continue;
+                }
+                // As with the project's "Queries Start In Colliders" off, a sweep passes over what it starts inside.
+                if (sweep && origin.x > minX && origin.x < maxX && origin.y > minY && origin.y < maxY)
                 {
                     continue;
                 }
@@ -336,16 +343,18 @@ namespace UnityEngine
             return hits.ToArray();
         }
 
-        static bool Slab(float origin, float d, float min, float max, ref float enter, ref float exit)
+        /// <summary>Cuts the ray by one axis of a box. A sweep that only touches a box, sliding along it or leaving
+        /// it, does not hit it; an overlap query hits what it touches.</summary>
+        static bool Slab(float origin, float d, float min, float max, bool sweep, ref float enter, ref float exit)
         {
             if (Math.Abs(d) < 1e-9f)
             {
-                return origin >= min && origin <= max;
+                return sweep ? origin > min && origin < max : origin >= min && origin <= max;
             }
             float t1 = (min - origin) / d, t2 = (max - origin) / d;
             enter = Math.Max(enter, Math.Min(t1, t2));
             exit = Math.Min(exit, Math.Max(t1, t2));
-            return enter <= exit;
+            return sweep ? enter < exit : enter <= exit;
         }
 
         // The fixed step: bodies move, dynamic ones are pushed out of what is solid, then contacts are sent.
