@@ -76,7 +76,8 @@ public static class Build
     }
 
     /// <summary>
-    /// An "Enemy 1" resting on the floor, tagged "Enemy" on layer 9, with what its script reads.
+    /// An "Enemy 1" resting on the floor, tagged "Enemy" on layer 9, with what its script reads: its
+    /// eye and the heights of its two attack rows.
     /// </summary>
     public static Enemy1 Enemy1(Vector2 position, float hp)
     {
@@ -88,6 +89,8 @@ public static class Build
         enemy.AddComponent<AudioSource>();
         External(enemy);
         enemy.AddComponent<HPController>().hpMax = hp;
-        return enemy.AddComponent<Enemy1>();
+        Enemy1 enemy1 = enemy.AddComponent<Enemy1>();
+        enemy1.gameObjects = new[] { Child("Eye", enemy, new Vector2(0, 0.7f)), Child("Range 1", enemy, new Vector2(0, 0.5f)), Child("Range 2", enemy, new Vector2(0, -0.3f)) };
+        return enemy1;
     }
 }

@@ -82,6 +82,7 @@ public class PlayerTests : Scene
         Assert.Equal(1.5f, Y, 2);
         Assert.True(player.isGround);
         Assert.True(Plays(1, "Player_Legs_Stand_Idle"));
+        Assert.Empty(Host.errors);
     }
 
     [Fact]
@@ -237,6 +238,7 @@ public class PlayerTests : Scene
         Assert.Equal(90f, near.GetComponent<HPController>().hp);
         Assert.False(near.isAlert);
         Assert.Null(Find<PlayerAmmo>());
+        Assert.Empty(Host.errors);
     }
 
     [Fact]
