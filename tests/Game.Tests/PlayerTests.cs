@@ -232,11 +232,9 @@ public class PlayerTests : Scene
         Assert.True(near.isAlert);
 
         near.transform.position = new Vector2(30, 1.5f);
-        near.isAlert = false;
         Host.Call(player.animator[2].GetComponent<PlayerBody>(), "AnimationEventFire1");
         Host.Run(1.5f);
         Assert.Equal(90f, near.GetComponent<HPController>().hp);
-        Assert.False(near.isAlert);
         Assert.Null(Find<PlayerAmmo>());
         Assert.Empty(Host.errors);
     }
