@@ -124,9 +124,45 @@ public static class TitleScene
         galleryMenu.galleryText = Label("Gallery Text", galleryPanel, "ギャラリー", "Gallery", "畫廊", "画廊").gameObject;
 
         // Settings
+        SettingMenu settingMenu = Settings(canvas, menuPanel);
+        mainMenu.settingPanel = settingMenu.settingPanel;
+
+        Wire(mainMenu.startButton.gameObject, "MainMenu.StartButtonPointerEnter", "MainMenu.StartButtonOnClick");
+        Wire(mainMenu.galleryButton.gameObject, "MainMenu.GalleryButtonPointerEnter", "MainMenu.GalleryButtonOnClick");
+        Wire(mainMenu.settingButton.gameObject, "MainMenu.SettingButtonPointerEnter", "MainMenu.SettingButtonOnClick");
+        Wire(mainMenu.quitButton.gameObject, "MainMenu.QuitButtonPointerEnter", "MainMenu.QuitButtonOnClick");
+        Wire(mainMenu.confirmPanel, "MainMenu.QuitConfirmButtonOnClick", "MainMenu.QuitCancelButtonOnClick");
+        Wire(stagePanel, "StageMenu.Back");
+        Wire(stageMenu.nextButton, "StageMenu.NextButton");
+        Wire(stageMenu.lastButton, "StageMenu.LastButton");
+        Wire(stageMenu.levelButton, "StageMenu.LevelButton");
+        Wire(stageMenu.DifficultyPanel, "StageMenu.EasyButton", "StageMenu.NormalButton", "StageMenu.HardButton", "StageMenu.DifficultyBack");
+        Wire(stageMenu.ConfirmPanel, "StageMenu.Confirm", "StageMenu.Cancel");
+        Wire(galleryMenu.cgButtonPanel, "GalleryMenu.CG");
+        Wire(galleryMenu.cgPlayer, "GalleryMenu.CGPlayer");
+        Wire(galleryMenu.backButton, "GalleryMenu.Back");
+        for (int i = 0; i < 16; i++)
+        {
+            Wire(galleryMenu.cgButton[i], "GalleryMenu.CG" + i);
+        }
+    }
+
+    static void Wire(GameObject control, params string[] handlers)
+    {
+        foreach (string handler in handlers)
+        {
+            Controls[handler] = control;
+        }
+    }
+
+    /// <summary>
+    /// The settings panel, shared by the title scene and the levels' pause menu: Back returns to
+    /// menuPanel. The canvas holds SettingMenu and the AudioSource it reads.
+    /// </summary>
+    public static SettingMenu Settings(GameObject canvas, GameObject menuPanel)
+    {
         GameObject settingPanel = Panel("Setting Panel", canvas, false);
         SettingMenu settingMenu = canvas.AddComponent<SettingMenu>();
-        mainMenu.settingPanel = settingPanel;
         settingMenu.menuPanel = menuPanel;
         settingMenu.settingPanel = settingPanel;
         Label("Language Text", settingPanel, "言語", "Language", "語言", "语言");
@@ -162,37 +198,12 @@ public static class TitleScene
         settingMenu.confirmPreviewText.SetActive(false);
         settingMenu.confirmCountdownText.SetActive(false);
 
-        Wire(mainMenu.startButton.gameObject, "MainMenu.StartButtonPointerEnter", "MainMenu.StartButtonOnClick");
-        Wire(mainMenu.galleryButton.gameObject, "MainMenu.GalleryButtonPointerEnter", "MainMenu.GalleryButtonOnClick");
-        Wire(mainMenu.settingButton.gameObject, "MainMenu.SettingButtonPointerEnter", "MainMenu.SettingButtonOnClick");
-        Wire(mainMenu.quitButton.gameObject, "MainMenu.QuitButtonPointerEnter", "MainMenu.QuitButtonOnClick");
-        Wire(mainMenu.confirmPanel, "MainMenu.QuitConfirmButtonOnClick", "MainMenu.QuitCancelButtonOnClick");
-        Wire(stagePanel, "StageMenu.Back");
-        Wire(stageMenu.nextButton, "StageMenu.NextButton");
-        Wire(stageMenu.lastButton, "StageMenu.LastButton");
-        Wire(stageMenu.levelButton, "StageMenu.LevelButton");
-        Wire(stageMenu.DifficultyPanel, "StageMenu.EasyButton", "StageMenu.NormalButton", "StageMenu.HardButton", "StageMenu.DifficultyBack");
-        Wire(stageMenu.ConfirmPanel, "StageMenu.Confirm", "StageMenu.Cancel");
-        Wire(galleryMenu.cgButtonPanel, "GalleryMenu.CG");
-        Wire(galleryMenu.cgPlayer, "GalleryMenu.CGPlayer");
-        Wire(galleryMenu.backButton, "GalleryMenu.Back");
-        for (int i = 0; i < 16; i++)
-        {
-            Wire(galleryMenu.cgButton[i], "GalleryMenu.CG" + i);
-        }
         Wire(settingPanel, "SettingMenu.Delete", "SettingMenu.Default", "SettingMenu.Apply", "SettingMenu.Back");
         Wire(settingMenu.confirmPanel, "SettingMenu.Confirm", "SettingMenu.Cancel");
+        return settingMenu;
     }
 
-    static void Wire(GameObject control, params string[] handlers)
-    {
-        foreach (string handler in handlers)
-        {
-            Controls[handler] = control;
-        }
-    }
-
-    static GameObject Child(string name, GameObject parent)
+    public static GameObject Child(string name, GameObject parent)
     {
         GameObject child = new GameObject(name);
         child.AddComponent<RectTransform>();
@@ -200,7 +211,7 @@ public static class TitleScene
         return child;
     }
 
-    static GameObject Panel(string name, GameObject parent, bool active)
+    public static GameObject Panel(string name, GameObject parent, bool active)
     {
         GameObject panel = Child(name, parent);
         panel.AddComponent<Image>();
@@ -211,7 +222,7 @@ public static class TitleScene
     /// <summary>
     /// A text that follows the language setting.
     /// </summary>
-    static Text Label(string name, GameObject parent, string jp, string en, string tw, string cn)
+    public static Text Label(string name, GameObject parent, string jp, string en, string tw, string cn)
     {
         GameObject label = Child(name, parent);
         Text text = label.AddComponent<Text>();
