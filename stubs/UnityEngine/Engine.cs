@@ -185,7 +185,7 @@ namespace UnityEngine
 
         public static T Load<T>(string path) where T : Object
         {
-            return assets.TryGetValue(path, out Object asset) ? asset as T : null;
+            return path != null && assets.TryGetValue(path, out Object asset) ? asset as T : null;
         }
 
         internal static void Reset()
