@@ -138,7 +138,7 @@ namespace UnityEngine
             return (T)AddComponent(typeof(T));
         }
 
-        internal Component AddComponent(Type type)
+        public Component AddComponent(Type type)
         {
             Component component = (Component)Activator.CreateInstance(type, true);
             if (component is RectTransform rect)

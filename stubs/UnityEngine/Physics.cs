@@ -427,22 +427,23 @@ namespace UnityEngine
                     {
                         continue;
                     }
+                    // Boxes cross when each reaches past the other's near side, which an edge of no thickness
+                    // does too.
                     Bounds a = own.bounds, b = other.bounds;
-                    float overlapX = Math.Min(a.max.x, b.max.x) - Math.Max(a.min.x, b.min.x);
-                    float overlapY = Math.Min(a.max.y, b.max.y) - Math.Max(a.min.y, b.min.y);
-                    if (overlapX <= Touch / 10 || overlapY <= Touch / 10)
+                    const float e = Touch / 10;
+                    if (a.min.x >= b.max.x - e || b.min.x >= a.max.x - e || a.min.y >= b.max.y - e || b.min.y >= a.max.y - e)
                     {
                         continue;
                     }
                     Vector2 v = body.velocity;
                     if (step.x != 0)
                     {
-                        t.position = t.position + new Vector3(step.x > 0 ? -overlapX : overlapX, 0, 0);
+                        t.position = t.position + new Vector3(step.x > 0 ? b.min.x - a.max.x : b.max.x - a.min.x, 0, 0);
                         body.velocity = new Vector2(0, v.y);
                     }
                     else
                     {
-                        t.position = t.position + new Vector3(0, step.y > 0 ? -overlapY : overlapY, 0);
+                        t.position = t.position + new Vector3(0, step.y > 0 ? b.min.y - a.max.y : b.max.y - a.min.y, 0);
                         body.velocity = new Vector2(v.x, 0);
                     }
                 }
