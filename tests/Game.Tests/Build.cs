@@ -76,12 +76,13 @@ public static class Build
     }
 
     /// <summary>
-    /// An "Enemy 1" resting on the floor, tagged "Enemy" on layer 9, with what its script reads: its
-    /// eye and the heights of its two attack rows.
+    /// An enemy tagged "Enemy" on layer 9, 1 wide and 2 high, facing left, with what its script
+    /// reads: gameObjects holds its eye, the heights of its two attack rows, its muzzle, the
+    /// projectile prefab (the grenade for Enemy3, else an EnemyAmmo round) and its sight line.
     /// </summary>
-    public static Enemy1 Enemy1(Vector2 position, float hp)
+    public static T Enemy<T>(string name, Vector2 position, float hp) where T : MonoBehaviour
     {
-        GameObject enemy = Box("Enemy 1", position, new Vector2(1, 2), 9, "Enemy");
+        GameObject enemy = Box(name, position, new Vector2(1, 2), 9, "Enemy");
         enemy.transform.rotation = Quaternion.Euler(0, 180, 0);
         Body(enemy);
         enemy.AddComponent<Animator>();
@@ -89,8 +90,41 @@ public static class Build
         enemy.AddComponent<AudioSource>();
         External(enemy);
         enemy.AddComponent<HPController>().hpMax = hp;
-        Enemy1 enemy1 = enemy.AddComponent<Enemy1>();
-        enemy1.gameObjects = new[] { Child("Eye", enemy, new Vector2(0, 0.7f)), Child("Range 1", enemy, new Vector2(0, 0.5f)), Child("Range 2", enemy, new Vector2(0, -0.3f)) };
-        return enemy1;
+        enemy.AddComponent<EnemyType>();
+        T script = enemy.AddComponent<T>();
+
+        GameObject projectile = Host.Prefab(typeof(T) == typeof(Enemy3) ? "Grenade" : "Enemy Ammo");
+        projectile.layer = 11;
+        projectile.AddComponent<BoxCollider2D>().size = new Vector2(0.3f, 0.1f);
+        if (typeof(T) == typeof(Enemy3))
+        {
+            Body(projectile);
+            GameObject explosion = Host.Prefab("Explosion");
+            explosion.layer = 11;
+            explosion.AddComponent<BoxCollider2D>().size = new Vector2(4, 4);
+            explosion.GetComponent<BoxCollider2D>().isTrigger = true;
+            explosion.AddComponent<EnemyDamage>().damage = 20;
+            projectile.AddComponent<Enemy3Grenade>().explosion = explosion;
+        }
+        else
+        {
+            Body(projectile, 0);
+            EnemyAmmo ammo = projectile.AddComponent<EnemyAmmo>();
+            ammo.damage = 10;
+            ammo.cg = 1;
+            ammo.spark = Host.Prefab("Spark");
+        }
+        GameObject sight = Child("Red Line", enemy, new Vector2(0.5f, 0.5f));
+        sight.AddComponent<SpriteRenderer>().size = new Vector2(0, 0.1f);
+        if (typeof(T) == typeof(Enemy5))
+        {
+            sight.AddComponent<Enemy5RedLine>().Enemy5 = enemy;
+        }
+        typeof(T).GetField("gameObjects").SetValue(script, new[]
+        {
+            Child("Eye", enemy, new Vector2(0, 0.7f)), Child("Range 1", enemy, new Vector2(0, 0.5f)), Child("Range 2", enemy, new Vector2(0, -0.3f)),
+            Child("Muzzle", enemy, new Vector2(0.8f, 0.3f)), projectile, sight
+        });
+        return script;
     }
 }

@@ -112,7 +112,7 @@ public class LevelScene
         gameOver.cgPlayer.AddComponent<VideoPlayer>().targetTexture = new RenderTexture();
 
         // What the level's data saves
-        enemy = Build.Enemy1(new Vector2(60, 1.5f), 100).gameObject;
+        enemy = Build.Enemy<Enemy1>("Enemy 1", new Vector2(60, 1.5f), 100).gameObject;
         door = FrontDoor("Door A", new Vector2(20, 2));
         GameObject other = FrontDoor("Door B", new Vector2(80, 2));
         door.GetComponent<FrontDoor>().door = other;

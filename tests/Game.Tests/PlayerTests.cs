@@ -224,7 +224,7 @@ public class PlayerTests : Scene
     [Fact]
     public void ABulletDamagesAndAlertsAnEnemyWithinRangeOnly()
     {
-        Enemy1 near = Build.Enemy1(new Vector2(10, 1.5f), 100);
+        Enemy1 near = Build.Enemy<Enemy1>("Enemy 1", new Vector2(10, 1.5f), 100);
         Host.Step(Frame);
         Host.Call(player.animator[2].GetComponent<PlayerBody>(), "AnimationEventFire1");
         Host.Run(1);
@@ -252,7 +252,7 @@ public class PlayerTests : Scene
     [Fact]
     public void ASlashKillsAnUnalertedEnemyAndOnlyDamagesAnAlertedOne()
     {
-        Enemy1 enemy = Build.Enemy1(new Vector2(1.5f, 1.5f), 100);
+        Enemy1 enemy = Build.Enemy<Enemy1>("Enemy 1", new Vector2(1.5f, 1.5f), 100);
         GameObject slash = Build.Box("Slash", new Vector2(1, 1.5f), new Vector2(1.5f, 1), 8, "Untagged", true);
         slash.AddComponent<PlayerSlash>().damage = 25;
         slash.SetActive(false);
