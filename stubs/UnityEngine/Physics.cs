@@ -362,6 +362,7 @@ namespace UnityEngine
         internal static void Simulate(float dt)
         {
             List<Collider2D> all = Colliders(~0);
+            Dictionary<Collider2D, Bounds> swept = new Dictionary<Collider2D, Bounds>();
             foreach (GameObject g in Host.Objects())
             {
                 Rigidbody2D body = g.GetComponent<Rigidbody2D>();
@@ -394,14 +395,23 @@ namespace UnityEngine
                     v.y = 0;
                 }
                 body.velocity = v;
+                Collider2D[] own = body.GetComponents<Collider2D>();
+                Bounds[] before = System.Array.ConvertAll(own, c => c.bounds);
                 Move(body, all, new Vector2(v.x * dt, 0));
                 Move(body, all, new Vector2(0, v.y * dt));
+                for (int i = 0; i < own.Length; i++)
+                {
+                    Bounds after = own[i].bounds;
+                    Vector3 min = new Vector3(Math.Min(before[i].min.x, after.min.x), Math.Min(before[i].min.y, after.min.y), 0);
+                    Vector3 max = new Vector3(Math.Max(before[i].max.x, after.max.x), Math.Max(before[i].max.y, after.max.y), 0);
+                    swept[own[i]] = new Bounds((min + max) * 0.5f, max - min);
+                }
             }
-            UpdateContacts(all);
+            UpdateContacts(all, swept);
         }
 
         /// <summary>Moves a body along one axis; a dynamic one is then pushed back out of the solid colliders of
-        /// objects that are not dynamic, and its velocity along that axis stops.</summary>
+        /// objects that are not dynamic.</summary>
         static void Move(Rigidbody2D body, List<Collider2D> all, Vector2 step)
         {
             if (step.x == 0 && step.y == 0)
@@ -435,22 +445,33 @@ namespace UnityEngine
                     {
                         continue;
                     }
-                    Vector2 v = body.velocity;
-                    if (step.x != 0)
+                    // Out along the shallower way, and the velocity into the obstacle stops.
+                    float[] pushes = { b.min.x - a.max.x, b.max.x - a.min.x, b.min.y - a.max.y, b.max.y - a.min.y };
+                    int way = 0;
+                    for (int i = 1; i < 4; i++)
                     {
-                        t.position = t.position + new Vector3(step.x > 0 ? b.min.x - a.max.x : b.max.x - a.min.x, 0, 0);
-                        body.velocity = new Vector2(0, v.y);
+                        if (Math.Abs(pushes[i]) < Math.Abs(pushes[way]))
+                        {
+                            way = i;
+                        }
+                    }
+                    Vector2 v = body.velocity;
+                    if (way < 2)
+                    {
+                        t.position = t.position + new Vector3(pushes[way], 0, 0);
+                        body.velocity = new Vector2(v.x * pushes[way] < 0 ? 0 : v.x, v.y);
                     }
                     else
                     {
-                        t.position = t.position + new Vector3(0, step.y > 0 ? b.min.y - a.max.y : b.max.y - a.min.y, 0);
-                        body.velocity = new Vector2(v.x, 0);
+                        t.position = t.position + new Vector3(0, pushes[way], 0);
+                        body.velocity = new Vector2(v.x, v.y * pushes[way] < 0 ? 0 : v.y);
                     }
                 }
             }
         }
 
-        static bool Touching(Collider2D a, Collider2D b)
+        /// <summary>A moving collider meets what its whole step passed over, so fast bodies do not pass through.</summary>
+        static bool Touching(Collider2D a, Collider2D b, Dictionary<Collider2D, Bounds> swept)
         {
             if (!a.Live || !b.Live || a.gameObject == b.gameObject || Ignored(a, b))
             {
@@ -465,18 +486,18 @@ namespace UnityEngine
             {
                 return false;
             }
-            Bounds x = a.bounds, y = b.bounds;
+            Bounds x = swept.TryGetValue(a, out Bounds sa) ? sa : a.bounds, y = swept.TryGetValue(b, out Bounds sb) ? sb : b.bounds;
             return x.min.x <= y.max.x + Touch && y.min.x <= x.max.x + Touch && x.min.y <= y.max.y + Touch && y.min.y <= x.max.y + Touch;
         }
 
-        static void UpdateContacts(List<Collider2D> all)
+        static void UpdateContacts(List<Collider2D> all, Dictionary<Collider2D, Bounds> swept)
         {
             Dictionary<(Collider2D, Collider2D), bool> now = new Dictionary<(Collider2D, Collider2D), bool>();
             for (int i = 0; i < all.Count; i++)
             {
                 for (int j = i + 1; j < all.Count; j++)
                 {
-                    if (Touching(all[i], all[j]))
+                    if (Touching(all[i], all[j], swept))
                     {
                         now[(all[i], all[j])] = all[i].isTrigger || all[j].isTrigger;
                     }

@@ -98,7 +98,7 @@ public static class Build
         projectile.AddComponent<BoxCollider2D>().size = new Vector2(0.3f, 0.1f);
         if (typeof(T) == typeof(Enemy3))
         {
-            Body(projectile);
+            Body(projectile, 2).drag = 1;
             GameObject explosion = Host.Prefab("Explosion");
             explosion.layer = 11;
             explosion.AddComponent<BoxCollider2D>().size = new Vector2(4, 4);
