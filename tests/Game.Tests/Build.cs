@@ -78,7 +78,8 @@ public static class Build
     /// <summary>
     /// An enemy tagged "Enemy" on layer 9, 1 wide and 2 high, facing left, with what its script
     /// reads: gameObjects holds its eye, the heights of its two attack rows, its muzzle, the
-    /// projectile prefab (the grenade for Enemy3, else an EnemyAmmo round) and its sight line.
+    /// projectile prefab (a grenade for the Enemy3 scripts, else an EnemyAmmo round) and its sight
+    /// line. Its melee strike is the child "Hit", which its attack clip shows.
     /// </summary>
     public static T Enemy<T>(string name, Vector2 position, float hp) where T : MonoBehaviour
     {
@@ -93,15 +94,15 @@ public static class Build
         enemy.AddComponent<EnemyType>();
         T script = enemy.AddComponent<T>();
 
-        GameObject projectile = Host.Prefab(typeof(T) == typeof(Enemy3) ? "Grenade" : "Enemy Ammo");
+        GameObject projectile = Host.Prefab(typeof(T).Name.StartsWith("Enemy3") ? "Grenade" : "Enemy Ammo");
         projectile.layer = 11;
         projectile.AddComponent<BoxCollider2D>().size = new Vector2(0.3f, 0.1f);
-        if (typeof(T) == typeof(Enemy3))
+        if (typeof(T) == typeof(Enemy3) || typeof(T) == typeof(Enemy3Backup))
         {
             Body(projectile, 2).drag = 1;
             GameObject explosion = Host.Prefab("Explosion");
             explosion.layer = 11;
-            explosion.AddComponent<BoxCollider2D>().size = new Vector2(4, 4);
+            explosion.AddComponent<BoxCollider2D>().size = new Vector2(12, 4);
             explosion.GetComponent<BoxCollider2D>().isTrigger = true;
             explosion.AddComponent<EnemyDamage>().damage = 20;
             projectile.AddComponent<Enemy3Grenade>().explosion = explosion;
@@ -114,6 +115,11 @@ public static class Build
             ammo.cg = 1;
             ammo.spark = Host.Prefab("Spark");
         }
+        GameObject hit = Box("Hit", Vector2.zero, new Vector2(1.5f, 1), 11, "Enemy Damage", true);
+        hit.transform.SetParent(enemy.transform);
+        hit.transform.localPosition = new Vector2(1, 0.5f);
+        hit.AddComponent<EnemyDamage>().damage = 10;
+        hit.SetActive(false);
         GameObject sight = Child("Red Line", enemy, new Vector2(0.5f, 0.5f));
         sight.AddComponent<SpriteRenderer>().size = new Vector2(0, 0.1f);
         if (typeof(T) == typeof(Enemy5))
