@@ -375,8 +375,6 @@ namespace UnityEngine
         {
             return children[index];
         }
-
-        public int childCount { get { return children.Count; } }
     }
 
     public sealed class RectTransform : Transform

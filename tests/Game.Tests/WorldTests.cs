@@ -323,6 +323,13 @@ public class WorldTests : Scene
         Assert.Equal(4, player.GetComponent<CG>().cg);
         Assert.Equal("Splash", LastSound(water));
 
+        GameObject box = Build.Box("Water Box", new Vector2(60, 0.75f), new Vector2(4, 0.5f));
+        box.AddComponent<AudioSource>().clip = new AudioClip("Wade", 1);
+        box.AddComponent<WaterBox>();
+        player.transform.position = new Vector2(60, 4);
+        Host.Run(1);
+        Assert.True(box.GetComponent<AudioSource>().isPlaying);
+
         Health.hp = 100;
         foreach (System.Type type in new[] { typeof(Explosion), typeof(EnemyDamage), typeof(Boss5Explosion) })
         {
@@ -366,6 +373,24 @@ public class WorldTests : Scene
         Assert.False(laserObject.GetComponent<BoxCollider2D>().enabled);
         Host.Run(2.5f);
         Assert.Equal(hp, Health.hp);
+
+        // A sleeping laser waits, then moves to its target and back.
+        GameObject movingObject = Build.Box("Moving Laser", new Vector2(-5, 8), new Vector2(1, 1), 2, "Untagged", true);
+        movingObject.AddComponent<SpriteRenderer>().size = new Vector2(1, 0.2f);
+        Laser moving = movingObject.AddComponent<Laser>();
+        moving.isSleep = true;
+        moving.sleepDuration = 1;
+        moving.isMove = true;
+        moving.spawnPosition = new Vector3(-5, 8);
+        moving.targetPosition = new Vector3(0, 8);
+        moving.moveSpeed = 5;
+        moving.moveDuration = new[] { 0.5f, 0.5f };
+        Host.Run(0.9f);
+        Assert.Equal(-5f, movingObject.transform.position.x);
+        Host.Run(1.2f);
+        Assert.Equal(0f, movingObject.transform.position.x);
+        Host.Run(1.5f);
+        Assert.True(movingObject.transform.position.x < -2);
     }
 
     [Fact]
