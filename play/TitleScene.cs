@@ -47,21 +47,7 @@ public static class TitleScene
     public static void Build()
     {
         Controls.Clear();
-        new GameObject("Game Data").AddComponent<GameData>();
-        new GameObject("Setting Data").AddComponent<SettingData>();
-
-        GameObject colorScreen = new GameObject("Color Screen");
-        colorScreen.AddComponent<Animator>();
-        colorScreen.AddComponent<ColorScreenController>();
-
-        GameObject bgm = new GameObject("BGM");
-        AudioSource music = bgm.AddComponent<AudioSource>();
-        music.loop = true;
-        BGMController bgmController = bgm.AddComponent<BGMController>();
-        bgmController.bgm = new[] { new AudioClip("BGM Menu"), new AudioClip("BGM Gallery") };
-        music.clip = bgmController.bgm[0];
-
-        new GameObject("Audio Listener").AddComponent<AudioListener>().gameObject.AddComponent<AudioListenerController>();
+        Core("BGM Menu", "BGM Gallery");
         new GameObject("Menu Event").AddComponent<MenuEvent>();
 
         GameObject canvas = new GameObject("Canvas");
@@ -201,6 +187,31 @@ public static class TitleScene
         Wire(settingPanel, "SettingMenu.Delete", "SettingMenu.Default", "SettingMenu.Apply", "SettingMenu.Back");
         Wire(settingMenu.confirmPanel, "SettingMenu.Confirm", "SettingMenu.Cancel");
         return settingMenu;
+    }
+
+    /// <summary>
+    /// What every scene holds first, in this order so that the data is loaded before the scripts
+    /// that read it wake: progress and settings data, the colour screen, the music playing the first
+    /// of its tracks, and the listener's volume.
+    /// </summary>
+    public static BGMController Core(params string[] tracks)
+    {
+        new GameObject("Game Data").AddComponent<GameData>();
+        new GameObject("Setting Data").AddComponent<SettingData>();
+
+        GameObject colorScreen = new GameObject("Color Screen");
+        colorScreen.AddComponent<Animator>();
+        colorScreen.AddComponent<ColorScreenController>();
+
+        GameObject bgm = new GameObject("BGM");
+        AudioSource music = bgm.AddComponent<AudioSource>();
+        music.loop = true;
+        BGMController bgmController = bgm.AddComponent<BGMController>();
+        bgmController.bgm = System.Array.ConvertAll(tracks, track => new AudioClip(track));
+        music.clip = bgmController.bgm[0];
+
+        new GameObject("Audio Listener").AddComponent<AudioListener>().gameObject.AddComponent<AudioListenerController>();
+        return bgmController;
     }
 
     public static GameObject Child(string name, GameObject parent)

@@ -85,15 +85,8 @@ namespace UnityEngine
         {
             get
             {
-                float minX = float.MaxValue, minY = float.MaxValue, maxX = float.MinValue, maxY = float.MinValue;
-                foreach (Vector2 p in points)
-                {
-                    minX = Math.Min(minX, p.x);
-                    minY = Math.Min(minY, p.y);
-                    maxX = Math.Max(maxX, p.x);
-                    maxY = Math.Max(maxY, p.y);
-                }
-                return new Vector2(maxX - minX, maxY - minY);
+                Extent(out Vector2 min, out Vector2 max);
+                return new Vector2(max.x - min.x, max.y - min.y);
             }
         }
 
@@ -101,15 +94,19 @@ namespace UnityEngine
         {
             get
             {
-                float minX = float.MaxValue, minY = float.MaxValue, maxX = float.MinValue, maxY = float.MinValue;
-                foreach (Vector2 p in points)
-                {
-                    minX = Math.Min(minX, p.x);
-                    minY = Math.Min(minY, p.y);
-                    maxX = Math.Max(maxX, p.x);
-                    maxY = Math.Max(maxY, p.y);
-                }
-                return new Vector2(offsetValue.x + (minX + maxX) / 2, offsetValue.y + (minY + maxY) / 2);
+                Extent(out Vector2 min, out Vector2 max);
+                return new Vector2(offsetValue.x + (min.x + max.x) / 2, offsetValue.y + (min.y + max.y) / 2);
+            }
+        }
+
+        void Extent(out Vector2 min, out Vector2 max)
+        {
+            min = new Vector2(float.MaxValue, float.MaxValue);
+            max = new Vector2(float.MinValue, float.MinValue);
+            foreach (Vector2 p in points)
+            {
+                min = new Vector2(Math.Min(min.x, p.x), Math.Min(min.y, p.y));
+                max = new Vector2(Math.Max(max.x, p.x), Math.Max(max.y, p.y));
             }
         }
     }

@@ -14,15 +14,7 @@ public class BossTests : Scene
 
     public BossTests()
     {
-        SettingData.difficulty = 0;
-        GameObject screen = new GameObject("Color Screen");
-        screen.AddComponent<Animator>();
-        screen.AddComponent<ColorScreenController>();
-        GameObject music = new GameObject("BGM");
-        music.AddComponent<AudioSource>();
-        bgm = music.AddComponent<BGMController>();
-        bgm.bgm = new[] { new AudioClip("BGM Stage"), new AudioClip("BGM Boss") };
-        new GameObject("Game Data").AddComponent<GameData>();
+        bgm = TitleScene.Core("BGM Stage", "BGM Boss");
         new GameObject("Main Camera").AddComponent<CameraController>();
         Build.Box("Ground", new Vector2(550, 200), new Vector2(100, 1));
         player = Build.Player(new Vector2(530, 201.5f));
@@ -143,7 +135,7 @@ public class BossTests : Scene
         Host.Call(boss, "AnimationEventAttack1b");
         Assert.True(flame.GetComponent<ParticleSystem>().isEmitting);
         Host.Call(flame.GetComponent<Boss3Smoke>(), "OnParticleCollision", player.gameObject);
-        Assert.Equal(185f, Health.hp);
+        Assert.Equal(85f, Health.hp);
         Assert.Equal(11, player.GetComponent<CG>().cg);
         Host.Call(boss, "AnimationEventAttack1c");
         Host.Call(boss, "AnimationEventAttack1d");
@@ -194,7 +186,7 @@ public class BossTests : Scene
         Host.Run(0.2f);
         Assert.True(smoke.isEmitting);
         Host.Call(smoke.GetComponent<Boss3Smoke>(), "OnParticleCollision", player.gameObject);
-        Assert.Equal(195f, Health.hp);
+        Assert.Equal(95f, Health.hp);
         Host.Run(9.8f);
         Assert.True(smoke.isEmitting);
         Host.Run(0.2f);
@@ -238,7 +230,7 @@ public class BossTests : Scene
         Host.Call(boss, "AnimationEventAttack1b");
         Host.Call(boss, "AnimationEventAttack1c");
         Host.Run(1);
-        Assert.Equal(190f, Health.hp);
+        Assert.Equal(90f, Health.hp);
         player.transform.position = new Vector2(530, 201.5f);
 
         // After 10 s, the mines: one above its thresholds.
@@ -277,7 +269,7 @@ public class BossTests : Scene
         Assert.Equal(0f, far.GetComponent<Animator>().speed);
         Host.Call(near.GetComponent<Boss4Mine>(), "AnimationEventExplosion");
         Host.Run(0.1f);
-        Assert.Equal(170f, Health.hp);
+        Assert.Equal(70f, Health.hp);
         Assert.True(near == null);
 
         Host.Run(8);
@@ -314,12 +306,12 @@ public class BossTests : Scene
         Host.Call(boss, "AnimationEventAttack1a");
         Host.Call(boss, "AnimationEventAttack1b");
         Assert.True(Await(boss, "Boss 5_Attack 2", 8, "Boss 5_Attack 1|AnimationEventAttack1b"));
-        Assert.Equal(190f, Health.hp);
+        Assert.Equal(90f, Health.hp);
         Assert.Equal(12, player.GetComponent<CG>().cg);
         Host.Call(boss, "AnimationEventAttack2a");
         Host.Call(boss, "AnimationEventAttack2b");
         Assert.True(Await(boss, "Boss 5_Attack 3", 25, "Boss 5_Attack 1|AnimationEventAttack1b", "Boss 5_Attack 2|AnimationEventAttack2b"));
-        Assert.True(Health.hp <= 180);
+        Assert.True(Health.hp <= 80);
         Host.Call(boss, "AnimationEventAttack3a");
         Assert.Equal(7, Count("Rocket 3(Clone)"));
         Host.Call(boss, "AnimationEventAttack3b");

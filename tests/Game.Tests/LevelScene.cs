@@ -55,17 +55,8 @@ public class LevelScene
 
     LevelScene(string scene)
     {
-        new GameObject("Game Data").AddComponent<GameData>();
-        new GameObject("Setting Data").AddComponent<SettingData>();
-        GameObject colorScreen = new GameObject("Color Screen");
-        colorScreen.AddComponent<Animator>();
-        colorScreen.AddComponent<ColorScreenController>();
-        GameObject music = new GameObject("BGM");
-        music.AddComponent<AudioSource>().loop = true;
-        bgm = music.AddComponent<BGMController>();
-        bgm.bgm = new[] { new AudioClip("BGM Stage"), new AudioClip("BGM Boss"), new AudioClip("BGM Calm") };
-        music.GetComponent<AudioSource>().clip = bgm.bgm[0];
-        new GameObject("Audio Listener").AddComponent<AudioListener>().gameObject.AddComponent<AudioListenerController>();
+        bgm = TitleScene.Core("BGM Stage", "BGM Boss", "BGM Calm");
+        GameObject music = bgm.gameObject;
         new GameObject("Level Event").AddComponent<LevelEvent>();
         new GameObject("Main Camera").AddComponent<CameraController>();
 
