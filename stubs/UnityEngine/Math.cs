@@ -41,8 +41,7 @@ namespace UnityEngine
     {
         static System.Random random = new System.Random(0);
 
-        /// <summary>Host side: seeds the generator.</summary>
-        public static void InitState(int seed)
+        internal static void InitState(int seed)
         {
             random = new System.Random(seed);
         }

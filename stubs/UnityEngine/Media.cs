@@ -13,8 +13,8 @@ namespace UnityEngine
 
     public class AnimationClip : Object
     {
-        /// <summary>Host side: a clip of that length in seconds.</summary>
-        public AnimationClip(string name, float length, float frameRate = 60)
+        /// <summary>A clip of that length in seconds; a state's clip lasts 1 s at 60 frames a second.</summary>
+        internal AnimationClip(string name, float length, float frameRate = 60)
         {
             objectName = name;
             this.length = length;
@@ -50,12 +50,6 @@ namespace UnityEngine
 
         public float speed { get; set; } = 1;
         public AnimatorUpdateMode updateMode { get; set; }
-
-        /// <summary>Host side: the clip a state plays (by default 1 s at 60 frames a second).</summary>
-        public void AddClip(string stateName, AnimationClip clip)
-        {
-            clips[stateName] = clip;
-        }
 
         /// <summary>Host side: every state this animator has played, in order.</summary>
         public readonly List<string> played = new List<string>();
@@ -217,12 +211,8 @@ namespace UnityEngine
 
     public class RenderTexture : Texture
     {
-        /// <summary>Host side: how often the texture was released.</summary>
-        public int released;
-
         public void Release()
         {
-            released++;
         }
     }
 

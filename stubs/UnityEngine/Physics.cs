@@ -177,13 +177,10 @@ namespace UnityEngine
         public RigidbodyConstraints2D constraints { get; set; }
         public PhysicsMaterial2D sharedMaterial { get; set; }
 
-        /// <summary>Host side.</summary>
-        public float mass = 1;
-
+        /// <summary>Every body has a mass of 1.</summary>
         public void AddForce(Vector2 force, ForceMode2D mode)
         {
-            float k = mode == ForceMode2D.Impulse ? 1 / mass : Time.fixedDeltaTime / mass;
-            velocity = velocity + force * k;
+            velocity = velocity + force * (mode == ForceMode2D.Impulse ? 1 : Time.fixedDeltaTime);
         }
 
         public void MovePosition(Vector2 position)
