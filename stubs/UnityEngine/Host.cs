@@ -13,13 +13,12 @@ namespace UnityEngine
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<KeyValuePair<Object, float>> pendingDestroys = new List<KeyValuePair<Object, float>>();
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
-        static int created;
         static float fixedTime;
         static bool inFrame;
 
         /// <summary>Scaled and unscaled seconds played since the last reset.</summary>
-        public static float time { get; private set; }
-        public static float realTime { get; private set; }
+        static float time;
+        static float realTime;
 
         /// <summary>What the scripts threw: logged and passed over, as Unity does.</summary>
         public static readonly List<Exception> errors = new List<Exception>();
@@ -123,7 +122,6 @@ namespace UnityEngine
 
         internal static void Register(GameObject g)
         {
-            g.order = created++;
             objects.Add(g);
         }
 
@@ -155,7 +153,7 @@ namespace UnityEngine
         }
 
         /// <summary>New objects made while a script runs wake at once, as in Unity; the host's wake at the next frame.</summary>
-        internal static void WakeNew(GameObject g)
+        internal static void WakeNew()
         {
             if (inFrame)
             {
@@ -351,7 +349,7 @@ namespace UnityEngine
         }
 
         /// <summary>Deactivating an object stops the coroutines of it and its children, and ends its contacts.</summary>
-        internal static void Deactivated(GameObject g)
+        internal static void Deactivated()
         {
             foreach (Coroutine coroutine in coroutines)
             {
@@ -360,11 +358,6 @@ namespace UnityEngine
                     coroutine.done = true;
                 }
             }
-            Physics2D.Removed();
-        }
-
-        internal static void Disabled(Behaviour behaviour)
-        {
             Physics2D.Removed();
         }
 

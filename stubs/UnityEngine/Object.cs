@@ -70,7 +70,7 @@ namespace UnityEngine
             copy.name = source.name + "(Clone)";
             copy.transform.position = position;
             copy.transform.rotation = rotation;
-            Host.WakeNew(copy);
+            Host.WakeNew();
             return (T)map[original];
         }
     }
@@ -80,7 +80,6 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool activeSelfValue = true;
         internal bool isPrefab;
-        internal int order;
 
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
@@ -153,7 +152,7 @@ namespace UnityEngine
                 transform = rect;
             }
             Attach(component);
-            Host.WakeNew(this);
+            Host.WakeNew();
             return component;
         }
 
@@ -166,11 +165,11 @@ namespace UnityEngine
             activeSelfValue = value;
             if (!value)
             {
-                Host.Deactivated(this);
+                Host.Deactivated();
             }
             else
             {
-                Host.WakeNew(this);
+                Host.WakeNew();
             }
         }
 
@@ -256,7 +255,7 @@ namespace UnityEngine
                     enabledValue = value;
                     if (!value)
                     {
-                        Host.Disabled(this);
+                        Physics2D.Removed();
                     }
                 }
             }
