@@ -98,6 +98,7 @@ public class Level1Data : MonoBehaviour
         // Only the clip is set; playback is left to BGMController's Start using isStop.
         bgm.GetComponent<AudioSource>().clip = bgm.GetComponent<BGMController>().bgm[data.bgmClip];
         bgm.GetComponent<BGMController>().isStop = data.bgmIsStop;
+        bgm.GetComponent<BGMController>().musicNum = data.bgmClip;
         for (int i = 0; i < player.GetComponent<PlayerItem>().item.Length; i++)
         {
             // Empty item slots saved as null load back as null.

@@ -97,6 +97,7 @@ public class Level2Data : MonoBehaviour
         // The saved index must still be valid in the bgm array.
         bgm.GetComponent<AudioSource>().clip = bgm.GetComponent<BGMController>().bgm[data.bgmClip];
         bgm.GetComponent<BGMController>().isStop = data.bgmIsStop;
+        bgm.GetComponent<BGMController>().musicNum = data.bgmClip;
         // Unlike the first level, playback is applied here directly because the scene's music may
         // already be running.
         if (!bgm.GetComponent<BGMController>().isStop)

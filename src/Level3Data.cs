@@ -108,6 +108,7 @@ public class Level3Data : MonoBehaviour
         // array's length.
         bgm.GetComponent<AudioSource>().clip = bgm.GetComponent<BGMController>().bgm[data.bgmClip];
         bgm.GetComponent<BGMController>().isStop = data.bgmIsStop;
+        bgm.GetComponent<BGMController>().musicNum = data.bgmClip;
 
         // Loops over the player's current slot count. The saved array must be at least that long.
         // A null entry passes null to Resources.Load.

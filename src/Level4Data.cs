@@ -100,6 +100,7 @@ public class Level4Data : MonoBehaviour
         // data.bgmClip must be a valid index into BGMController.bgm.
         bgm.GetComponent<AudioSource>().clip = bgm.GetComponent<BGMController>().bgm[data.bgmClip];
         bgm.GetComponent<BGMController>().isStop = data.bgmIsStop;
+        bgm.GetComponent<BGMController>().musicNum = data.bgmClip;
 
         // Iterates the player's current slot count, so the saved playerItem array must be at least
         // as long.

@@ -98,6 +98,7 @@ public class Level5Data : MonoBehaviour
         // bgmClip must index within BGMController.bgm.
         bgm.GetComponent<AudioSource>().clip = bgm.GetComponent<BGMController>().bgm[data.bgmClip];
         bgm.GetComponent<BGMController>().isStop = data.bgmIsStop;
+        bgm.GetComponent<BGMController>().musicNum = data.bgmClip;
 
         // Bounded by the player's current slot count. A shorter saved array throws.
         for (int i = 0; i < player.GetComponent<PlayerItem>().item.Length; i++)

@@ -288,6 +288,13 @@ public class LevelTests : Scene
         Assert.False(level.checkPoint.activeSelf);
         Assert.Equal(55f, level.crate.transform.position.x);
         Assert.Equal("BGM Calm", level.bgm.GetComponent<AudioSource>().clip.name);
+
+        // A checkpoint after Continue saves the track that plays.
+        level.checkPoint.SetActive(true);
+        Walk(30);
+        SceneManager.Load(scene);
+        Host.Step(Frame);
+        Assert.Equal("BGM Calm", LevelScene.Current.bgm.GetComponent<AudioSource>().clip.name);
         Assert.Empty(Host.errors);
     }
 
