@@ -325,8 +325,10 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                // As with the project's "Queries Start In Colliders" off, a sweep passes over what it starts inside.
-                if (sweep && origin.x > minX && origin.x < maxX && origin.y > minY && origin.y < maxY)
+                // As with the project's "Queries Start In Colliders" off, a sweep passes over what it starts inside;
+                // one that starts within the contact margin of a face it moves into is on that surface.
+                bool surface = d.x > 0 && origin.x < minX + Touch || d.x < 0 && origin.x > maxX - Touch || d.y > 0 && origin.y < minY + Touch || d.y < 0 && origin.y > maxY - Touch;
+                if (sweep && origin.x > minX && origin.x < maxX && origin.y > minY && origin.y < maxY && !surface)
                 {
                     continue;
                 }
@@ -405,7 +407,7 @@ namespace UnityEngine
         }
 
         /// <summary>Moves a body along one axis; a dynamic one is then pushed back out of the solid colliders of
-        /// objects that are not dynamic.</summary>
+        /// other objects.</summary>
         static void Move(Rigidbody2D body, List<Collider2D> all, Vector2 step)
         {
             if (step.x == 0 && step.y == 0)
@@ -427,7 +429,7 @@ namespace UnityEngine
                 foreach (Collider2D other in all)
                 {
                     Rigidbody2D otherBody = other.Body;
-                    if (other.isTrigger || !other.Live || otherBody == body || otherBody != null && otherBody.bodyType == RigidbodyType2D.Dynamic || Ignored(own, other))
+                    if (other.isTrigger || !other.Live || otherBody == body || Ignored(own, other))
                     {
                         continue;
                     }

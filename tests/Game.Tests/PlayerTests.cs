@@ -152,26 +152,32 @@ public class PlayerTests : Scene
     [Fact]
     public void SAndLeftShiftDropThroughAPlatformForOneSecond()
     {
-        GameObject platform = Build.Box("Platform", new Vector2(0, 4), new Vector2(6, 0.5f), 29, "Platform");
+        // A collider height that lands off the float grid, as a sprite's would.
+        player.GetComponent<BoxCollider2D>().size = new Vector2(1, 1.8f);
+        GameObject platform = Build.Box("Platform", new Vector2(0, 5.6f), new Vector2(6, 0.5f), 29, "Platform");
         platform.AddComponent<Platform>();
-        player.transform.position = new Vector2(0, 5.25f);
+        Build.Box("Platform", new Vector2(0, 2.6f), new Vector2(6, 0.5f), 29, "Platform").AddComponent<Platform>();
+        player.transform.position = new Vector2(0, 6.75f);
         Host.Run(0.5f);
-        Assert.Equal(5.25f, Y, 2);
+        Assert.Equal(6.75f, Y, 2);
 
         // Left shift alone does nothing.
         Key("left shift");
         Host.Run(0.5f);
-        Assert.Equal(5.25f, Y, 2);
+        Assert.Equal(6.75f, Y, 2);
 
-        Input.Press("s");
-        Key("left shift");
-        Input.Release("s");
-        Host.Run(1.5f);
-        Assert.Equal(1.5f, Y, 2);
+        // Down onto the lower platform, then down again to the ground.
+        for (int i = 0; i < 2; i++)
+        {
+            Input.Press("s");
+            Key("left shift");
+            Input.Release("s");
+            Host.Run(1.5f);
+        }
+        Assert.Equal(1.4f, Y, 2);
+        player.transform.position = new Vector2(0, 6.75f);
         Host.Run(0.5f);
-        player.transform.position = new Vector2(0, 5.25f);
-        Host.Run(0.5f);
-        Assert.Equal(5.25f, Y, 2);
+        Assert.Equal(6.75f, Y, 2);
     }
 
     [Fact]

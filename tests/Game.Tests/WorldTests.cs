@@ -464,16 +464,19 @@ public class WorldTests : Scene
         platform.speed = 2;
         platform.duration = 1;
         platform.target = new Vector3(10, 0);
+        // A collider height that lands off the float grid, as a sprite's would.
+        player.GetComponent<BoxCollider2D>().size = new Vector2(1, 1.8f);
         player.transform.position = new Vector2(10, 4);
         Host.Run(3);
         Assert.InRange(platformObject.transform.position.x, 14, 17);
         Assert.InRange(player.transform.position.x, 14, 17);
-        Assert.Equal(4f, player.transform.position.y, 1);
+        Assert.Equal(3.9f, player.transform.position.y, 1);
 
         Host.Run(5);
         Assert.Equal(20f, platformObject.transform.position.x, 0);
         Host.Run(8.5f);
         Assert.Equal(10f, platformObject.transform.position.x, 0);
+        Assert.Equal(10f, player.transform.position.x, 0);
     }
 
     [Fact]
@@ -507,15 +510,21 @@ public class WorldTests : Scene
         Host.Run(1);
         Assert.Equal(2f, player.GetComponent<External>().velocity.x);
 
-        GameObject boatObject = Build.Box("Boat", new Vector2(40, 0.75f), new Vector2(4, 0.5f));
+        // A boat on a current drifts once the player is on it, and carries the player's weight.
+        GameObject current = Build.Box("Current", new Vector2(40, 0.75f), new Vector2(20, 0.5f));
+        current.AddComponent<Animator>();
+        current.AddComponent<ConveyorBelt>().speed = 1;
+        GameObject boatObject = Build.Box("Boat", new Vector2(40, 1.25f), new Vector2(4, 0.5f), 0, "Conveyor Belt Object");
         Build.Body(boatObject).constraints = RigidbodyConstraints2D.FreezeAll;
-        boatObject.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
         boatObject.AddComponent<Boat>();
-        Host.Step(Frame);
+        Host.Run(0.5f);
         Assert.Equal(RigidbodyConstraints2D.FreezeAll, boatObject.GetComponent<Rigidbody2D>().constraints);
-        player.transform.position = new Vector2(40, 2);
-        Host.Run(0.1f);
+        Assert.Equal(40f, boatObject.transform.position.x);
+        player.transform.position = new Vector2(40, 2.5f);
+        Host.Run(1);
         Assert.Equal(RigidbodyConstraints2D.FreezeRotation, boatObject.GetComponent<Rigidbody2D>().constraints);
+        Assert.InRange(boatObject.transform.position.x, 40.5f, 41.5f);
+        Assert.Equal(2.5f, player.transform.position.y, 2);
 
         GameObject ladder = Build.Box("Ladder", new Vector2(60, 5), new Vector2(1, 10), 2, "Ladder", true);
         ladder.AddComponent<AudioSource>().clip = new AudioClip("Climb", 0.5f);
