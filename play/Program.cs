@@ -80,7 +80,7 @@ public static class Program
             Console.WriteLine("call takes Component.Method, e.g. call MainMenu.StartButtonOnClick");
             return;
         }
-        if (TitleScene.Controls.TryGetValue(argument, out GameObject control) && SceneManager.GetActiveScene().name == "Menu"
+        if (TitleScene.controls.TryGetValue(argument, out GameObject control) && SceneManager.GetActiveScene().name == "Menu"
             && (!control.activeInHierarchy || control.GetComponent<Selectable>() != null && !control.GetComponent<Selectable>().interactable))
         {
             Console.WriteLine("the control for " + argument + " is not shown or not usable");

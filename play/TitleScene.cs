@@ -13,7 +13,7 @@ public static class TitleScene
     /// <summary>
     /// The scenes in build order; only the title scene has objects here, the others load empty.
     /// </summary>
-    public static readonly string[] Scenes =
+    public static readonly string[] scenes =
     {
         "Menu", "Opening", "Level 1", "Level 2", "Level 3", "Level 4", "Level 5", "Ending", "Credit",
         "Menu Demo", "Opening Demo", "Level 1 Demo", "Credit Demo"
@@ -23,11 +23,11 @@ public static class TitleScene
     /// The control each UI event handler is wired to, as the inspector would wire it: a user reaches the
     /// handler only while that control is shown and usable.
     /// </summary>
-    public static readonly Dictionary<string, GameObject> Controls = new Dictionary<string, GameObject>();
+    public static readonly Dictionary<string, GameObject> controls = new Dictionary<string, GameObject>();
 
     public static void AddScenes()
     {
-        foreach (string scene in Scenes)
+        foreach (string scene in scenes)
         {
             if (scene == "Menu")
             {
@@ -46,8 +46,8 @@ public static class TitleScene
 
     public static void Build()
     {
-        Controls.Clear();
-        Core("BGM Menu", "BGM Gallery");
+        controls.Clear();
+        Core("BGM Menu");
         new GameObject("Menu Event").AddComponent<MenuEvent>();
 
         GameObject canvas = new GameObject("Canvas");
@@ -137,7 +137,7 @@ public static class TitleScene
     {
         foreach (string handler in handlers)
         {
-            Controls[handler] = control;
+            controls[handler] = control;
         }
     }
 

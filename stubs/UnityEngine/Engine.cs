@@ -20,7 +20,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None,
         Escape,
         LeftShift
     }
@@ -194,18 +193,14 @@ namespace UnityEngine
         }
     }
 
-    public class PropertyAttribute : Attribute
-    {
-    }
-
-    public class HeaderAttribute : PropertyAttribute
+    public class HeaderAttribute : Attribute
     {
         public HeaderAttribute(string header)
         {
         }
     }
 
-    public class TextAreaAttribute : PropertyAttribute
+    public class TextAreaAttribute : Attribute
     {
         public TextAreaAttribute()
         {

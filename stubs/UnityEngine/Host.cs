@@ -412,10 +412,10 @@ namespace UnityEngine
 
         /// <summary>Copies an object and its children with every component and the public fields of the game's own
         /// behaviours; references into the copied hierarchy point at the copies.</summary>
-        internal static GameObject CopyHierarchy(GameObject source, Transform parent, Dictionary<Object, Object> map)
+        internal static GameObject CopyHierarchy(GameObject source, Dictionary<Object, Object> map)
         {
             List<KeyValuePair<Component, Component>> pairs = new List<KeyValuePair<Component, Component>>();
-            GameObject copy = CopyObjects(source, parent, map, pairs);
+            GameObject copy = CopyObjects(source, null, map, pairs);
             foreach (KeyValuePair<Component, Component> pair in pairs)
             {
                 CopyFields(pair.Key, pair.Value, map);
@@ -503,15 +503,7 @@ namespace UnityEngine
         }
     }
 
-    public class YieldInstruction
-    {
-    }
-
-    public class CustomYieldInstruction
-    {
-    }
-
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal readonly MonoBehaviour owner;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
@@ -528,7 +520,7 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
 
@@ -538,7 +530,7 @@ namespace UnityEngine
         }
     }
 
-    public class WaitForSecondsRealtime : CustomYieldInstruction
+    public class WaitForSecondsRealtime
     {
         internal readonly float seconds;
 
@@ -548,7 +540,7 @@ namespace UnityEngine
         }
     }
 
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
     }
 }

@@ -7,22 +7,19 @@ namespace UnityEngine
     public enum AnimatorUpdateMode
     {
         Normal,
-        AnimatePhysics,
         UnscaledTime
     }
 
     public class AnimationClip : Object
     {
-        /// <summary>A clip of that length in seconds; a state's clip lasts 1 s at 60 frames a second.</summary>
-        internal AnimationClip(string name, float length, float frameRate = 60)
+        /// <summary>A state's clip: it lasts 1 s at 60 frames a second.</summary>
+        internal AnimationClip(string name)
         {
             objectName = name;
-            this.length = length;
-            this.frameRate = frameRate;
         }
 
-        public float length { get; }
-        public float frameRate { get; }
+        public float length { get; } = 1;
+        public float frameRate { get; } = 60;
     }
 
     public struct AnimatorClipInfo
@@ -62,7 +59,7 @@ namespace UnityEngine
             }
             if (!clips.TryGetValue(stateName, out AnimationClip clip))
             {
-                clip = new AnimationClip(stateName, 1);
+                clip = new AnimationClip(stateName);
                 clips[stateName] = clip;
             }
             return clip;
@@ -193,23 +190,15 @@ namespace UnityEngine
         public Rect rect { get; }
     }
 
-    public class Renderer : Component
+    public sealed class SpriteRenderer : Component
     {
         public bool enabled { get; set; } = true;
-    }
-
-    public sealed class SpriteRenderer : Renderer
-    {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
         public Vector2 size { get; set; }
     }
 
-    public class Texture : Object
-    {
-    }
-
-    public class RenderTexture : Texture
+    public class RenderTexture : Object
     {
         public void Release()
         {
@@ -218,7 +207,6 @@ namespace UnityEngine
 
     public enum ParticleSystemStopBehavior
     {
-        StopEmittingAndClear,
         StopEmitting
     }
 

@@ -66,7 +66,7 @@ namespace UnityEngine
         {
             GameObject source = original is Component c ? c.gameObject : original as GameObject;
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
-            GameObject copy = Host.CopyHierarchy(source, null, map);
+            GameObject copy = Host.CopyHierarchy(source, map);
             copy.name = source.name + "(Clone)";
             copy.transform.position = position;
             copy.transform.rotation = rotation;

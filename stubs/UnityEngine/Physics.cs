@@ -113,15 +113,12 @@ namespace UnityEngine
 
     public class Collision2D
     {
-        internal Collision2D(Collider2D collider)
+        internal Collision2D(GameObject gameObject)
         {
-            this.collider = collider;
+            this.gameObject = gameObject;
         }
 
-        /// <summary>Host side: the other collider.</summary>
-        public Collider2D collider { get; }
-
-        public GameObject gameObject { get { return collider.gameObject; } }
+        public GameObject gameObject { get; }
     }
 
     public struct RaycastHit2D
@@ -139,14 +136,12 @@ namespace UnityEngine
     public enum RigidbodyType2D
     {
         Dynamic,
-        Kinematic,
-        Static
+        Kinematic
     }
 
     [Flags]
     public enum RigidbodyConstraints2D
     {
-        None = 0,
         FreezePositionX = 1,
         FreezePositionY = 2,
         FreezePosition = 3,
@@ -156,7 +151,6 @@ namespace UnityEngine
 
     public enum ForceMode2D
     {
-        Force,
         Impulse
     }
 
@@ -180,7 +174,7 @@ namespace UnityEngine
         /// <summary>Every body has a mass of 1.</summary>
         public void AddForce(Vector2 force, ForceMode2D mode)
         {
-            velocity = velocity + force * (mode == ForceMode2D.Impulse ? 1 : Time.fixedDeltaTime);
+            velocity = velocity + force;
         }
 
         public void MovePosition(Vector2 position)
@@ -372,10 +366,6 @@ namespace UnityEngine
                     body.transform.position = new Vector3(body.moveTo.Value.x, body.moveTo.Value.y, p.z);
                     body.moveTo = null;
                 }
-                if (body.bodyType == RigidbodyType2D.Static)
-                {
-                    continue;
-                }
                 Vector2 v = body.velocity;
                 if (body.bodyType == RigidbodyType2D.Dynamic)
                 {
@@ -540,8 +530,8 @@ namespace UnityEngine
             }
             else
             {
-                Host.SendTo(a.gameObject, "OnCollision" + phase + "2D", new Collision2D(b));
-                Host.SendTo(b.gameObject, "OnCollision" + phase + "2D", new Collision2D(a));
+                Host.SendTo(a.gameObject, "OnCollision" + phase + "2D", new Collision2D(b.gameObject));
+                Host.SendTo(b.gameObject, "OnCollision" + phase + "2D", new Collision2D(a.gameObject));
             }
         }
     }

@@ -2,44 +2,29 @@
 // entering) are the host's, which calls the handler the inspector would name.
 using System.Collections.Generic;
 
-namespace UnityEngine.EventSystems
-{
-    public class UIBehaviour : MonoBehaviour
-    {
-    }
-}
-
 namespace UnityEngine.UI
 {
-    using UnityEngine.EventSystems;
-
-    public class Graphic : UIBehaviour
+    public class Graphic : MonoBehaviour
     {
         public Color color { get; set; } = Color.white;
     }
 
-    public class MaskableGraphic : Graphic
-    {
-    }
-
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         public string text { get; set; } = "";
     }
 
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         public Sprite sprite { get; set; }
     }
 
-    public class Selectable : UIBehaviour
+    public class Selectable : MonoBehaviour
     {
         public enum Transition
         {
-            None,
             ColorTint,
-            SpriteSwap,
-            Animation
+            SpriteSwap
         }
 
         public bool interactable { get; set; } = true;

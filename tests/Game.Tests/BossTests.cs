@@ -43,19 +43,27 @@ public class BossTests : Scene
     }
 
     /// <summary>
-    /// A projectile prefab on the enemies' ammo layer, with its blast, which hurts the player.
+    /// A projectile prefab on the enemies' ammo layer.
     /// </summary>
-    static GameObject Projectile(string name, float gravity, out GameObject blast)
+    static GameObject Projectile(string name, float gravity)
     {
         GameObject projectile = Host.Prefab(name);
         projectile.layer = 11;
         projectile.AddComponent<BoxCollider2D>().size = new Vector2(0.4f, 0.4f);
         Build.Body(projectile, gravity);
-        blast = Host.Prefab(name + " Explosion");
+        return projectile;
+    }
+
+    /// <summary>
+    /// A projectile's blast, which hurts the player.
+    /// </summary>
+    static GameObject Blast(string name)
+    {
+        GameObject blast = Host.Prefab(name + " Explosion");
         blast.layer = 11;
         blast.AddComponent<BoxCollider2D>().size = new Vector2(6, 6);
         blast.GetComponent<BoxCollider2D>().isTrigger = true;
-        return projectile;
+        return blast;
     }
 
     static bool Plays(GameObject boss, string state)
@@ -105,7 +113,7 @@ public class BossTests : Scene
         flameDamage.damage = 15;
         flameDamage.cg = 11;
 
-        GameObject grenade = Projectile("Smoke Grenade", 2, out GameObject unused);
+        GameObject grenade = Projectile("Smoke Grenade", 2);
         grenade.AddComponent<SpriteRenderer>();
         Boss3SmokeGrenade smokeGrenade = grenade.AddComponent<Boss3SmokeGrenade>();
         smokeGrenade.smoke = Build.Child("Smoke", grenade, Vector2.zero);
@@ -203,11 +211,12 @@ public class BossTests : Scene
         Boss4 boss4 = boss.AddComponent<Boss4>();
         boss4.ladder = Build.Box("Ladder", new Vector2(590, 205), new Vector2(1, 10), 2, "Ladder", true);
         Build.Body(boss4.ladder, 0).constraints = RigidbodyConstraints2D.FreezeAll;
-        GameObject bullet = Projectile("Boss Bullet", 0, out GameObject unused);
+        GameObject bullet = Projectile("Boss Bullet", 0);
         EnemyAmmo ammo = bullet.AddComponent<EnemyAmmo>();
         ammo.damage = 10;
         ammo.spark = Host.Prefab("Spark");
-        GameObject mine = Projectile("Mine", 1, out GameObject blast);
+        GameObject mine = Projectile("Mine", 1);
+        GameObject blast = Blast("Mine");
         blast.AddComponent<Explosion>().damage = 30;
         mine.AddComponent<Animator>();
         mine.AddComponent<Boss4Mine>().explosion = blast;
@@ -288,7 +297,8 @@ public class BossTests : Scene
         GameObject[] rockets = new GameObject[3];
         for (int i = 0; i < 3; i++)
         {
-            rockets[i] = Projectile("Rocket " + (i + 1), 0, out GameObject blast);
+            rockets[i] = Projectile("Rocket " + (i + 1), 0);
+            GameObject blast = Blast("Rocket " + (i + 1));
             Boss5Explosion explosion = blast.AddComponent<Boss5Explosion>();
             explosion.damage = 10;
             explosion.cg = 12;

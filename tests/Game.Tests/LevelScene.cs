@@ -18,7 +18,7 @@ public class LevelScene
     public GameOverMenu gameOver;
     public GameObject enemy, door, key, checkPoint, trigger, crate, exit, caption, hud;
 
-    public static LevelScene Current;
+    public static LevelScene current;
 
     public static void AddScenes()
     {
@@ -27,7 +27,7 @@ public class LevelScene
         {
             Resources.Add("Video/CG/CG_" + i, new VideoClip("CG_" + i));
         }
-        foreach (string scene in TitleScene.Scenes)
+        foreach (string scene in TitleScene.scenes)
         {
             if (scene == "Menu")
             {
@@ -35,7 +35,7 @@ public class LevelScene
             }
             else if (scene.StartsWith("Level ") && !scene.EndsWith("Demo"))
             {
-                SceneManager.AddScene(scene, () => Current = new LevelScene(scene));
+                SceneManager.AddScene(scene, () => current = new LevelScene(scene));
             }
             else
             {

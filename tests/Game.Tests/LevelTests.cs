@@ -19,7 +19,7 @@ public class LevelTests : Scene
         LevelScene.AddScenes();
         SceneManager.Load(scene);
         Host.Step(Frame);
-        level = LevelScene.Current;
+        level = LevelScene.current;
     }
 
     /// <summary>
@@ -92,12 +92,12 @@ public class LevelTests : Scene
         ReTranform width = TitleScene.Child("Frame", level.hud).AddComponent<ReTranform>();
         width.referenceResolution = new Vector2(1920, 1080);
         width.referenceSize = new Vector2(960, 540);
-        Screen.SetResolution(1280, 720, FullScreenMode.Windowed);
+        Screen.SetResolution(1440, 1080, FullScreenMode.Windowed);
         Host.Step(Frame);
         Host.Step(Frame);
 
-        Assert.Equal(new Vector2(640, 360), fill.GetComponent<RectTransform>().sizeDelta);
-        Assert.Equal(new Vector2(640, 360), width.GetComponent<RectTransform>().sizeDelta);
+        Assert.Equal(new Vector2(960, 540), fill.GetComponent<RectTransform>().sizeDelta);
+        Assert.Equal(new Vector2(720, 405), width.GetComponent<RectTransform>().sizeDelta);
     }
 
     // Job 12: camera
@@ -182,13 +182,13 @@ public class LevelTests : Scene
         Assert.Equal("Continue", GameData.levelStatus);
         LevelScene before = level;
         Host.Run(2.9f);
-        Assert.Same(before, LevelScene.Current);
+        Assert.Same(before, LevelScene.current);
         Host.Run(0.2f);
-        Assert.NotSame(before, LevelScene.Current);
+        Assert.NotSame(before, LevelScene.current);
         Assert.Equal("Level 1", SceneManager.GetActiveScene().name);
         Assert.Equal(1, Time.timeScale);
 
-        level = LevelScene.Current;
+        level = LevelScene.current;
         FadedOut();
         Key("escape");
         Click<PauseMenu>("Quit");
@@ -276,7 +276,7 @@ public class LevelTests : Scene
         GameData.Save();
         SceneManager.Load(scene);
         Host.Step(Frame);
-        level = LevelScene.Current;
+        level = LevelScene.current;
 
         Assert.Equal(30f, level.player.transform.position.x, 1);
         Assert.Equal("Key", level.player.GetComponent<PlayerItem>().item[0].name);
@@ -294,7 +294,7 @@ public class LevelTests : Scene
         Walk(30);
         SceneManager.Load(scene);
         Host.Step(Frame);
-        Assert.Equal("BGM Calm", LevelScene.Current.bgm.GetComponent<AudioSource>().clip.name);
+        Assert.Equal("BGM Calm", LevelScene.current.bgm.GetComponent<AudioSource>().clip.name);
         Assert.Empty(Host.errors);
     }
 
@@ -307,11 +307,11 @@ public class LevelTests : Scene
         GameData.Save();
         SceneManager.Load("Level 1");
         Host.Step(Frame);
-        Assert.Equal(0f, LevelScene.Current.player.transform.position.x, 1);
-        Assert.True(LevelScene.Current.checkPoint.activeSelf);
+        Assert.Equal(0f, LevelScene.current.player.transform.position.x, 1);
+        Assert.True(LevelScene.current.checkPoint.activeSelf);
 
         // A save written with fewer enemies than this layout holds.
-        LevelScene.Current.enemy.SetActive(false);
+        LevelScene.current.enemy.SetActive(false);
         Level1Data data = Find<Level1Data>();
         data.enemy = new GameObject[0];
         Level1Data.Save();
@@ -396,11 +396,12 @@ public class LevelTests : Scene
         Assert.Equal("Menu", SceneManager.GetActiveScene().name);
 
         // In a scene outside their chains they load nothing.
+        SceneManager.Load("Opening");
         new GameObject("Credit Event").AddComponent<CreditEvent>();
         Host.Step(Frame);
         Click<CreditEvent>("LoadScene");
         Host.Step(Frame);
-        Assert.Equal("Menu", SceneManager.GetActiveScene().name);
+        Assert.Equal("Opening", SceneManager.GetActiveScene().name);
     }
 
     [Fact]

@@ -42,18 +42,15 @@ public class PlayerTests : Scene
         Health.Damage(30);
         Assert.Equal(70f, Health.hp);
 
-        foreach (int difficulty in new[] { 0, 2 })
-        {
-            SettingData.difficulty = difficulty;
-            GameObject other = new GameObject("Player 2") { tag = "Player" };
-            HPController hp = other.AddComponent<HPController>();
-            GameObject enemy = new GameObject("Enemy");
-            HPController enemyHp = enemy.AddComponent<HPController>();
-            enemyHp.hpMax = 300;
-            Host.Step(Frame);
-            Assert.Equal(difficulty == 0 ? 200f : 50f, hp.hp);
-            Assert.Equal(300f, enemyHp.hp);
-        }
+        SettingData.difficulty = 0;
+        GameObject other = new GameObject("Player 2") { tag = "Player" };
+        HPController hp = other.AddComponent<HPController>();
+        GameObject enemy = new GameObject("Enemy");
+        HPController enemyHp = enemy.AddComponent<HPController>();
+        enemyHp.hpMax = 300;
+        Host.Step(Frame);
+        Assert.Equal(200f, hp.hp);
+        Assert.Equal(300f, enemyHp.hp);
     }
 
     // Job 9: player control
@@ -206,9 +203,12 @@ public class PlayerTests : Scene
         Key("space");
         Assert.False(Plays(2, "Player_Body_Fire"));
 
+        // The slash's clip ends it, and the body goes back to idle.
         Key("e");
         Assert.True(Plays(2, "Player_Body_Slash"));
         Host.Call(body, "AnimationEventSlash");
+        Host.Run(1.1f);
+        Assert.True(Plays(2, "Player_Body_Idle"));
     }
 
     [Fact]

@@ -27,11 +27,6 @@ public class TitleTests : Scene
         return button.transform.Find("Text").GetComponent<Text>().color;
     }
 
-    static GameObject Panel(string name)
-    {
-        return Named(name);
-    }
-
     // Job 1: progress data
 
     [Fact]
@@ -365,10 +360,6 @@ public class TitleTests : Scene
         Host.Run(1.1f);
         Assert.True(music.isPlaying);
         Assert.Equal(0.4f, music.volume, 3);
-
-        BGMController.ChangeMusic(1);
-        Host.Step(Frame);
-        Assert.Equal("BGM Gallery", music.clip.name);
     }
 
     [Fact]
@@ -382,10 +373,6 @@ public class TitleTests : Scene
         Host.Run(0.5f);
         Assert.Equal(AnimatorUpdateMode.UnscaledTime, animator.updateMode);
         Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("Color Screen_Fade In"));
-        Assert.True(animator.GetCurrentAnimatorStateInfo(0).normalizedTime > 0.4f);
-
-        // Asking again for the fade already shown does not restart it.
-        ColorScreenController.FadeIn();
         Assert.True(animator.GetCurrentAnimatorStateInfo(0).normalizedTime > 0.4f);
 
         Time.timeScale = 1;

@@ -331,6 +331,7 @@ public class WorldTests : Scene
         Assert.True(box.GetComponent<AudioSource>().isPlaying);
 
         Health.hp = 100;
+        int cg = 6;
         foreach (System.Type type in new[] { typeof(Explosion), typeof(EnemyDamage), typeof(Boss5Explosion) })
         {
             GameObject blast = Host.Prefab(type.Name);
@@ -338,15 +339,15 @@ public class WorldTests : Scene
             blast.AddComponent<BoxCollider2D>().isTrigger = true;
             switch (blast.AddComponent(type))
             {
-                case Explosion e: e.damage = 5; e.cg = 6; break;
-                case EnemyDamage e: e.damage = 5; e.cg = 7; break;
-                case Boss5Explosion e: e.damage = 5; e.cg = 8; break;
+                case Explosion e: e.damage = 5; e.cg = cg; break;
+                case EnemyDamage e: e.damage = 5; e.cg = cg; break;
+                case Boss5Explosion e: e.damage = 5; e.cg = cg; break;
             }
             Object.Instantiate(blast, player.transform.position, Quaternion.identity);
             Host.Run(0.1f);
+            Assert.Equal(cg++, player.GetComponent<CG>().cg);
         }
         Assert.Equal(85f, Health.hp);
-        Assert.Equal(8, player.GetComponent<CG>().cg);
     }
 
     [Fact]
