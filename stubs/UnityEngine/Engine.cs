@@ -12,9 +12,28 @@ namespace UnityEngine
         internal static bool inFixedStep;
 
         /// <summary>Scaled seconds of this frame; the fixed step inside FixedUpdate.</summary>
-        public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : delta; } internal set { delta = value; } }
+        public static float deltaTime
+        {
+            get
+            {
+                return inFixedStep ? fixedDeltaTime : delta;
+            }
+            internal set
+            {
+                delta = value;
+            }
+        }
+
         public static float unscaledDeltaTime { get; internal set; }
-        public static float fixedDeltaTime { get { return 0.02f; } }
+
+        public static float fixedDeltaTime
+        {
+            get
+            {
+                return 0.02f;
+            }
+        }
+
         public static float timeScale { get; set; } = 1;
     }
 
@@ -68,12 +87,35 @@ namespace UnityEngine
             axes[axisName] = value;
         }
 
-        public static bool GetKey(string name) { return held.Contains(name); }
-        public static bool GetKey(KeyCode key) { return held.Contains(Name(key)); }
-        public static bool GetKeyDown(string name) { return down.Contains(name); }
-        public static bool GetKeyDown(KeyCode key) { return down.Contains(Name(key)); }
-        public static bool GetMouseButton(int button) { return held.Contains("mouse " + button); }
-        public static bool GetMouseButtonDown(int button) { return down.Contains("mouse " + button); }
+        public static bool GetKey(string name)
+        {
+            return held.Contains(name);
+        }
+
+        public static bool GetKey(KeyCode key)
+        {
+            return held.Contains(Name(key));
+        }
+
+        public static bool GetKeyDown(string name)
+        {
+            return down.Contains(name);
+        }
+
+        public static bool GetKeyDown(KeyCode key)
+        {
+            return down.Contains(Name(key));
+        }
+
+        public static bool GetMouseButton(int button)
+        {
+            return held.Contains("mouse " + button);
+        }
+
+        public static bool GetMouseButtonDown(int button)
+        {
+            return down.Contains("mouse " + button);
+        }
 
         public static float GetAxis(string axisName)
         {
@@ -97,8 +139,14 @@ namespace UnityEngine
 
         public static string dataPath
         {
-            get { return path ?? Path.Combine(Directory.GetCurrentDirectory(), "Data"); }
-            set { path = value; }
+            get
+            {
+                return path ?? Path.Combine(Directory.GetCurrentDirectory(), "Data");
+            }
+            set
+            {
+                path = value;
+            }
         }
 
         public static void Quit()

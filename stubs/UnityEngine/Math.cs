@@ -10,16 +10,55 @@ namespace UnityEngine
         public const float Deg2Rad = PI / 180f;
         public const float Rad2Deg = 180f / PI;
 
-        public static float Abs(float f) { return Math.Abs(f); }
-        public static float Atan(float f) { return (float)Math.Atan(f); }
-        public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
-        public static float Cos(float f) { return (float)Math.Cos(f); }
-        public static float Sin(float f) { return (float)Math.Sin(f); }
-        public static float Tan(float f) { return (float)Math.Tan(f); }
-        public static float Floor(float f) { return (float)Math.Floor(f); }
-        public static float Round(float f) { return (float)Math.Round(f, MidpointRounding.ToEven); }
-        public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
-        public static float Sign(float f) { return f >= 0 ? 1f : -1f; }
+        public static float Abs(float f)
+        {
+            return Math.Abs(f);
+        }
+
+        public static float Atan(float f)
+        {
+            return (float)Math.Atan(f);
+        }
+
+        public static float Atan2(float y, float x)
+        {
+            return (float)Math.Atan2(y, x);
+        }
+
+        public static float Cos(float f)
+        {
+            return (float)Math.Cos(f);
+        }
+
+        public static float Sin(float f)
+        {
+            return (float)Math.Sin(f);
+        }
+
+        public static float Tan(float f)
+        {
+            return (float)Math.Tan(f);
+        }
+
+        public static float Floor(float f)
+        {
+            return (float)Math.Floor(f);
+        }
+
+        public static float Round(float f)
+        {
+            return (float)Math.Round(f, MidpointRounding.ToEven);
+        }
+
+        public static int RoundToInt(float f)
+        {
+            return (int)Math.Round(f, MidpointRounding.ToEven);
+        }
+
+        public static float Sign(float f)
+        {
+            return f >= 0 ? 1f : -1f;
+        }
 
         public static float Lerp(float a, float b, float t)
         {
@@ -68,10 +107,37 @@ namespace UnityEngine
             this.y = y;
         }
 
-        public static Vector2 zero { get { return new Vector2(0, 0); } }
-        public static Vector2 up { get { return new Vector2(0, 1); } }
-        public static Vector2 down { get { return new Vector2(0, -1); } }
-        public static Vector2 right { get { return new Vector2(1, 0); } }
+        public static Vector2 zero
+        {
+            get
+            {
+                return new Vector2(0, 0);
+            }
+        }
+
+        public static Vector2 up
+        {
+            get
+            {
+                return new Vector2(0, 1);
+            }
+        }
+
+        public static Vector2 down
+        {
+            get
+            {
+                return new Vector2(0, -1);
+            }
+        }
+
+        public static Vector2 right
+        {
+            get
+            {
+                return new Vector2(1, 0);
+            }
+        }
 
         public static float Distance(Vector2 a, Vector2 b)
         {
@@ -94,13 +160,35 @@ namespace UnityEngine
             return new Vector2(current.x + (target.x - current.x) * (maxDistanceDelta / distance), current.y + (target.y - current.y) * (maxDistanceDelta / distance));
         }
 
-        public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
-        public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
-        public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
-        public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
+        public static Vector2 operator +(Vector2 a, Vector2 b)
+        {
+            return new Vector2(a.x + b.x, a.y + b.y);
+        }
 
-        public override int GetHashCode() { return x.GetHashCode() ^ y.GetHashCode(); }
-        public override string ToString() { return "(" + x.ToString("F2") + ", " + y.ToString("F2") + ")"; }
+        public static Vector2 operator *(Vector2 a, float d)
+        {
+            return new Vector2(a.x * d, a.y * d);
+        }
+
+        public static implicit operator Vector2(Vector3 v)
+        {
+            return new Vector2(v.x, v.y);
+        }
+
+        public static implicit operator Vector3(Vector2 v)
+        {
+            return new Vector3(v.x, v.y, 0);
+        }
+
+        public override int GetHashCode()
+        {
+            return x.GetHashCode() ^ y.GetHashCode();
+        }
+
+        public override string ToString()
+        {
+            return "(" + x.ToString("F2") + ", " + y.ToString("F2") + ")";
+        }
     }
 
     public struct Vector3
@@ -123,10 +211,37 @@ namespace UnityEngine
             z = 0;
         }
 
-        public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
-        public static Vector3 up { get { return new Vector3(0, 1, 0); } }
-        public static Vector3 right { get { return new Vector3(1, 0, 0); } }
-        public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
+        public static Vector3 zero
+        {
+            get
+            {
+                return new Vector3(0, 0, 0);
+            }
+        }
+
+        public static Vector3 up
+        {
+            get
+            {
+                return new Vector3(0, 1, 0);
+            }
+        }
+
+        public static Vector3 right
+        {
+            get
+            {
+                return new Vector3(1, 0, 0);
+            }
+        }
+
+        public static Vector3 forward
+        {
+            get
+            {
+                return new Vector3(0, 0, 1);
+            }
+        }
 
         public Vector3 normalized
         {
@@ -137,7 +252,13 @@ namespace UnityEngine
             }
         }
 
-        internal float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
+        internal float magnitude
+        {
+            get
+            {
+                return (float)Math.Sqrt(x * x + y * y + z * z);
+            }
+        }
 
         public static float Distance(Vector3 a, Vector3 b)
         {
@@ -160,17 +281,51 @@ namespace UnityEngine
             return current + (target - current) * (maxDistanceDelta / distance);
         }
 
-        internal static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
+        internal static Vector3 Scale(Vector3 a, Vector3 b)
+        {
+            return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
+        }
 
-        public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
-        public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
-        public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
-        public static bool operator ==(Vector3 a, Vector3 b) { Vector3 d = a - b; return d.x * d.x + d.y * d.y + d.z * d.z < 1e-10f; }
-        public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
+        public static Vector3 operator +(Vector3 a, Vector3 b)
+        {
+            return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
+        }
 
-        public override bool Equals(object other) { return other is Vector3 v && this == v; }
-        public override int GetHashCode() { return x.GetHashCode() ^ y.GetHashCode() ^ z.GetHashCode(); }
-        public override string ToString() { return "(" + x.ToString("F2") + ", " + y.ToString("F2") + ", " + z.ToString("F2") + ")"; }
+        public static Vector3 operator -(Vector3 a, Vector3 b)
+        {
+            return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
+        }
+
+        public static Vector3 operator *(Vector3 a, float d)
+        {
+            return new Vector3(a.x * d, a.y * d, a.z * d);
+        }
+
+        public static bool operator ==(Vector3 a, Vector3 b)
+        {
+            Vector3 d = a - b;
+            return d.x * d.x + d.y * d.y + d.z * d.z < 1e-10f;
+        }
+
+        public static bool operator !=(Vector3 a, Vector3 b)
+        {
+            return !(a == b);
+        }
+
+        public override bool Equals(object other)
+        {
+            return other is Vector3 v && this == v;
+        }
+
+        public override int GetHashCode()
+        {
+            return x.GetHashCode() ^ y.GetHashCode() ^ z.GetHashCode();
+        }
+
+        public override string ToString()
+        {
+            return "(" + x.ToString("F2") + ", " + y.ToString("F2") + ", " + z.ToString("F2") + ")";
+        }
     }
 
     public struct Vector4
@@ -200,8 +355,15 @@ namespace UnityEngine
             return new Vector4(current.x + dx * k, current.y + dy * k, current.z + dz * k, current.w + dw * k);
         }
 
-        public static implicit operator Color(Vector4 v) { return new Color(v.x, v.y, v.z, v.w); }
-        public static implicit operator Vector4(Color c) { return new Vector4(c.r, c.g, c.b, c.a); }
+        public static implicit operator Color(Vector4 v)
+        {
+            return new Color(v.x, v.y, v.z, v.w);
+        }
+
+        public static implicit operator Vector4(Color c)
+        {
+            return new Vector4(c.r, c.g, c.b, c.a);
+        }
     }
 
     public struct Quaternion
@@ -219,7 +381,13 @@ namespace UnityEngine
             this.w = w;
         }
 
-        public static Quaternion identity { get { return new Quaternion(0, 0, 0, 1); } }
+        public static Quaternion identity
+        {
+            get
+            {
+                return new Quaternion(0, 0, 0, 1);
+            }
+        }
 
         /// <summary>Unity's order: z first, then x, then y.</summary>
         public static Quaternion Euler(float x, float y, float z)
@@ -320,11 +488,34 @@ namespace UnityEngine
         {
         }
 
-        public static Color black { get { return new Color(0, 0, 0, 1); } }
-        public static Color white { get { return new Color(1, 1, 1, 1); } }
-        public static Color green { get { return new Color(0, 1, 0, 1); } }
+        public static Color black
+        {
+            get
+            {
+                return new Color(0, 0, 0, 1);
+            }
+        }
 
-        public override string ToString() { return "(" + r.ToString("0.######") + ", " + g.ToString("0.######") + ", " + b.ToString("0.######") + ", " + a.ToString("0.######") + ")"; }
+        public static Color white
+        {
+            get
+            {
+                return new Color(1, 1, 1, 1);
+            }
+        }
+
+        public static Color green
+        {
+            get
+            {
+                return new Color(0, 1, 0, 1);
+            }
+        }
+
+        public override string ToString()
+        {
+            return "(" + r.ToString("0.######") + ", " + g.ToString("0.######") + ", " + b.ToString("0.######") + ", " + a.ToString("0.######") + ")";
+        }
     }
 
     public struct Rect
@@ -347,7 +538,14 @@ namespace UnityEngine
     {
         public Vector3 center { get; }
         public Vector3 size { get; }
-        public Vector3 extents { get { return size * 0.5f; } }
+
+        public Vector3 extents
+        {
+            get
+            {
+                return size * 0.5f;
+            }
+        }
 
         public Bounds(Vector3 center, Vector3 size)
         {
@@ -355,7 +553,20 @@ namespace UnityEngine
             this.size = size;
         }
 
-        internal Vector3 min { get { return center - extents; } }
-        internal Vector3 max { get { return center + extents; } }
+        internal Vector3 min
+        {
+            get
+            {
+                return center - extents;
+            }
+        }
+
+        internal Vector3 max
+        {
+            get
+            {
+                return center + extents;
+            }
+        }
     }
 }

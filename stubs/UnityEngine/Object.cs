@@ -13,8 +13,14 @@ namespace UnityEngine
 
         public string name
         {
-            get { return this is Component c ? c.gameObject.objectName : objectName; }
-            set { objectName = value; }
+            get
+            {
+                return this is Component c ? c.gameObject.objectName : objectName;
+            }
+            set
+            {
+                objectName = value;
+            }
         }
 
         public static bool operator ==(Object x, Object y)
@@ -84,8 +90,22 @@ namespace UnityEngine
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
         public Transform transform { get; private set; }
-        public GameObject gameObject { get { return this; } }
-        public bool activeSelf { get { return activeSelfValue; } }
+
+        public GameObject gameObject
+        {
+            get
+            {
+                return this;
+            }
+        }
+
+        public bool activeSelf
+        {
+            get
+            {
+                return activeSelfValue;
+            }
+        }
 
         /// <summary>Host side: a new, active, untagged object in the scene.</summary>
         public GameObject(string name)
@@ -227,8 +247,22 @@ namespace UnityEngine
     public class Component : Object
     {
         public GameObject gameObject { get; internal set; }
-        public Transform transform { get { return gameObject.transform; } }
-        public string tag { get { return gameObject.tag; } }
+
+        public Transform transform
+        {
+            get
+            {
+                return gameObject.transform;
+            }
+        }
+
+        public string tag
+        {
+            get
+            {
+                return gameObject.tag;
+            }
+        }
 
         public T GetComponent<T>()
         {
@@ -247,7 +281,10 @@ namespace UnityEngine
 
         public bool enabled
         {
-            get { return enabledValue; }
+            get
+            {
+                return enabledValue;
+            }
             set
             {
                 if (enabledValue != value)
@@ -263,7 +300,10 @@ namespace UnityEngine
 
         internal bool IsActiveAndEnabled
         {
-            get { return enabledValue && !destroyed && gameObject.activeInHierarchy && gameObject.InScene; }
+            get
+            {
+                return enabledValue && !destroyed && gameObject.activeInHierarchy && gameObject.InScene;
+            }
         }
     }
 
@@ -294,7 +334,13 @@ namespace UnityEngine
         internal Quaternion localRotationValue = Quaternion.identity;
         internal Vector3 localScaleValue = new Vector3(1, 1, 1);
 
-        public Transform parent { get { return parentValue; } }
+        public Transform parent
+        {
+            get
+            {
+                return parentValue;
+            }
+        }
 
         /// <summary>Host side: makes this a child of parent, keeping the local values.</summary>
         public void SetParent(Transform parent)
@@ -310,11 +356,41 @@ namespace UnityEngine
             }
         }
 
-        public Vector3 localPosition { get { return localPositionValue; } set { localPositionValue = value; } }
+        public Vector3 localPosition
+        {
+            get
+            {
+                return localPositionValue;
+            }
+            set
+            {
+                localPositionValue = value;
+            }
+        }
 
-        public Vector3 localScale { get { return localScaleValue; } set { localScaleValue = value; } }
+        public Vector3 localScale
+        {
+            get
+            {
+                return localScaleValue;
+            }
+            set
+            {
+                localScaleValue = value;
+            }
+        }
 
-        public Quaternion localRotation { get { return localRotationValue; } set { localRotationValue = value; } }
+        public Quaternion localRotation
+        {
+            get
+            {
+                return localRotationValue;
+            }
+            set
+            {
+                localRotationValue = value;
+            }
+        }
 
         public Vector3 position
         {
@@ -343,11 +419,23 @@ namespace UnityEngine
 
         public Quaternion rotation
         {
-            get { return parentValue == null ? localRotationValue : parentValue.rotation * localRotationValue; }
-            set { localRotationValue = parentValue == null ? value : Quaternion.Inverse(parentValue.rotation) * value; }
+            get
+            {
+                return parentValue == null ? localRotationValue : parentValue.rotation * localRotationValue;
+            }
+            set
+            {
+                localRotationValue = parentValue == null ? value : Quaternion.Inverse(parentValue.rotation) * value;
+            }
         }
 
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
+        public Vector3 eulerAngles
+        {
+            get
+            {
+                return rotation.eulerAngles;
+            }
+        }
 
         internal Vector3 LossyScale
         {

@@ -9,10 +9,27 @@ namespace UnityEngine
     {
         int mask;
 
-        public int value { get { return mask; } set { mask = value; } }
+        public int value
+        {
+            get
+            {
+                return mask;
+            }
+            set
+            {
+                mask = value;
+            }
+        }
 
-        public static implicit operator int(LayerMask mask) { return mask.mask; }
-        public static implicit operator LayerMask(int intVal) { return new LayerMask { mask = intVal }; }
+        public static implicit operator int(LayerMask mask)
+        {
+            return mask.mask;
+        }
+
+        public static implicit operator LayerMask(int intVal)
+        {
+            return new LayerMask { mask = intVal };
+        }
     }
 
     public class Collider2D : Behaviour
@@ -22,10 +39,33 @@ namespace UnityEngine
         /// <summary>Host side: a trigger reports contacts and is never solid.</summary>
         public bool isTrigger;
 
-        public Vector2 offset { get { return offsetValue; } set { offsetValue = value; } }
+        public Vector2 offset
+        {
+            get
+            {
+                return offsetValue;
+            }
+            set
+            {
+                offsetValue = value;
+            }
+        }
 
-        internal virtual Vector2 LocalSize { get { return Vector2.zero; } }
-        internal virtual Vector2 LocalCenter { get { return offsetValue; } }
+        internal virtual Vector2 LocalSize
+        {
+            get
+            {
+                return Vector2.zero;
+            }
+        }
+
+        internal virtual Vector2 LocalCenter
+        {
+            get
+            {
+                return offsetValue;
+            }
+        }
 
         public Bounds bounds
         {
@@ -64,16 +104,38 @@ namespace UnityEngine
             }
         }
 
-        internal bool Live { get { return IsActiveAndEnabled; } }
+        internal bool Live
+        {
+            get
+            {
+                return IsActiveAndEnabled;
+            }
+        }
     }
 
     public sealed class BoxCollider2D : Collider2D
     {
         internal Vector2 sizeValue = new Vector2(1, 1);
 
-        public Vector2 size { get { return sizeValue; } set { sizeValue = value; } }
+        public Vector2 size
+        {
+            get
+            {
+                return sizeValue;
+            }
+            set
+            {
+                sizeValue = value;
+            }
+        }
 
-        internal override Vector2 LocalSize { get { return sizeValue; } }
+        internal override Vector2 LocalSize
+        {
+            get
+            {
+                return sizeValue;
+            }
+        }
     }
 
     public sealed class EdgeCollider2D : Collider2D

@@ -58,7 +58,10 @@ namespace UnityEngine.UI
         /// <summary>Kept within the options, as in Unity.</summary>
         public int value
         {
-            get { return selected; }
+            get
+            {
+                return selected;
+            }
             set
             {
                 selected = options.Count == 0 ? 0 : System.Math.Clamp(value, 0, options.Count - 1);
@@ -80,8 +83,14 @@ namespace UnityEngine.UI
 
         public float value
         {
-            get { return current; }
-            set { current = System.Math.Clamp(value, minValue, maxValue); }
+            get
+            {
+                return current;
+            }
+            set
+            {
+                current = System.Math.Clamp(value, minValue, maxValue);
+            }
         }
     }
 }

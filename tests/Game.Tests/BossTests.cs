@@ -20,7 +20,13 @@ public class BossTests : Scene
         player = Build.Player(new Vector2(530, 201.5f));
     }
 
-    HPController Health { get { return player.GetComponent<HPController>(); } }
+    HPController Health
+    {
+        get
+        {
+            return player.GetComponent<HPController>();
+        }
+    }
 
     static GameObject Door(string name)
     {

@@ -16,9 +16,29 @@ public class PlayerTests : Scene
         Host.Step(Frame);
     }
 
-    float X { get { return player.transform.position.x; } }
-    float Y { get { return player.transform.position.y; } }
-    HPController Health { get { return player.GetComponent<HPController>(); } }
+    float X
+    {
+        get
+        {
+            return player.transform.position.x;
+        }
+    }
+
+    float Y
+    {
+        get
+        {
+            return player.transform.position.y;
+        }
+    }
+
+    HPController Health
+    {
+        get
+        {
+            return player.GetComponent<HPController>();
+        }
+    }
 
     bool Plays(int animator, string state)
     {

@@ -12,8 +12,21 @@ using Xunit;
 /// </summary>
 public class TitleTests : Scene
 {
-    string GameSave { get { return Path.Combine(dataPath, "Save", "game.save"); } }
-    string SettingSave { get { return Path.Combine(dataPath, "Save", "setting.save"); } }
+    string GameSave
+    {
+        get
+        {
+            return Path.Combine(dataPath, "Save", "game.save");
+        }
+    }
+
+    string SettingSave
+    {
+        get
+        {
+            return Path.Combine(dataPath, "Save", "setting.save");
+        }
+    }
 
     static void StartTitle()
     {

@@ -20,8 +20,21 @@ public class WorldTests : Scene
         Resources.Add("Prefabs/Key", keyPrefab);
     }
 
-    HPController Health { get { return player.GetComponent<HPController>(); } }
-    GameObject[] Items { get { return player.GetComponent<PlayerItem>().item; } }
+    HPController Health
+    {
+        get
+        {
+            return player.GetComponent<HPController>();
+        }
+    }
+
+    GameObject[] Items
+    {
+        get
+        {
+            return player.GetComponent<PlayerItem>().item;
+        }
+    }
 
     void Walk(float x)
     {
