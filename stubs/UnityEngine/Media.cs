@@ -103,7 +103,7 @@ namespace UnityEngine
                 return;
             }
             float dt = updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime;
-            normalizedTime += dt * speed / (clip.length > 0 ? clip.length : 1);
+            normalizedTime += dt * speed / clip.length;
         }
     }
 

@@ -233,7 +233,7 @@ namespace UnityEngine
         public RigidbodyConstraints2D constraints { get; set; }
         public PhysicsMaterial2D sharedMaterial { get; set; }
 
-        /// <summary>Every body has a mass of 1.</summary>
+        /// <summary>An impulse: every body has a mass of 1.</summary>
         public void AddForce(Vector2 force, ForceMode2D mode)
         {
             velocity = velocity + force;
