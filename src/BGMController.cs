@@ -61,8 +61,8 @@ public class BGMController : MonoBehaviour
             ChangeMusicFunction();
         }
 
-        // If both fades are queued in one frame, fade out runs before fade in, so they pull the
-        // factor in opposite directions until one reaches its target.
+        // A fade request cancels the other fade, so the latest request takes the factor to its
+        // target.
         if (fadeOutState != null)
         {
             FadeOutFuction();
@@ -92,6 +92,7 @@ public class BGMController : MonoBehaviour
         if (thisGameObject.GetComponent<BGMController>().fadeInState == null)
         {
             thisGameObject.GetComponent<BGMController>().fadeInState = "Fade In";
+            thisGameObject.GetComponent<BGMController>().fadeOutState = null;
             thisGameObject.GetComponent<BGMController>().isStop = false;
         }
     }
@@ -101,6 +102,7 @@ public class BGMController : MonoBehaviour
         if (thisGameObject.GetComponent<BGMController>().fadeOutState == null)
         {
             thisGameObject.GetComponent<BGMController>().fadeOutState = "Fade Out";
+            thisGameObject.GetComponent<BGMController>().fadeInState = null;
             thisGameObject.GetComponent<BGMController>().isStop = true;
         }
     }

@@ -20,7 +20,8 @@ public class ConveyorBelt : MonoBehaviour
         // is (-2, 0).
         velocity = direction * speed;
         if (speed < 0) {
-            transform.localRotation = Quaternion.Euler(0, 180, 0);
+            // The tilt is negated, as the 180 yaw mirrors it, so the belt still shows its slope.
+            transform.localRotation = Quaternion.Euler(0, 180, -transform.eulerAngles.z);
         }
     }
 

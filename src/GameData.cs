@@ -81,7 +81,7 @@ public class GameData : MonoBehaviour
         Debug.Log("Game Load");
 
         DataContractSerializer formatter = new DataContractSerializer(typeof(GameSave));
-        FileStream stream = new FileStream(path, FileMode.Open);
+        using FileStream stream = new FileStream(path, FileMode.Open);
 
         // A file not holding a GameSave gives null here and the copies below throw.
         GameSave data = formatter.ReadObject(stream) as GameSave;

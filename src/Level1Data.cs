@@ -87,7 +87,7 @@ public class Level1Data : MonoBehaviour
         Debug.Log("Level 1 Load");
 
         DataContractSerializer formatter = new DataContractSerializer(typeof(Level1Save));
-        FileStream stream = new FileStream(path, FileMode.Open);
+        using FileStream stream = new FileStream(path, FileMode.Open);
 
         Level1Save data = formatter.ReadObject(stream) as Level1Save;
         stream.Close();

@@ -88,7 +88,7 @@ public class Level2Data : MonoBehaviour
         Debug.Log("Level 2 Load");
 
         DataContractSerializer formatter = new DataContractSerializer(typeof(Level2Save));
-        FileStream stream = new FileStream(path, FileMode.Open);
+        using FileStream stream = new FileStream(path, FileMode.Open);
 
         Level2Save data = formatter.ReadObject(stream) as Level2Save;
         stream.Close();

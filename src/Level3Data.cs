@@ -96,7 +96,7 @@ public class Level3Data : MonoBehaviour
         // The binder admits only Level3Save. Any other type in the stream throws
         // SerializationException, and Load does not catch it.
         formatter.Binder = new SaveBinder();
-        FileStream fileStream = new FileStream(path, FileMode.Open);
+        using FileStream fileStream = new FileStream(path, FileMode.Open);
         // The as cast yields null for a different root object, and the field reads below would
         // then throw.
         Level3Save data = formatter.Deserialize(fileStream) as Level3Save;

@@ -91,7 +91,7 @@ public class Level4Data : MonoBehaviour
         // Only Level4Save is accepted. Anything else in the stream raises SerializationException,
         // which is not caught here.
         formatter.Binder = new SaveBinder();
-        FileStream fileStream = new FileStream(path, FileMode.Open);
+        using FileStream fileStream = new FileStream(path, FileMode.Open);
         Level4Save data = formatter.Deserialize(fileStream) as Level4Save;
         fileStream.Close();
 

@@ -89,7 +89,7 @@ public class Level5Data : MonoBehaviour
         // Restricts deserialization to Level5Save. Other types throw, and the exception propagates
         // out of Load.
         formatter.Binder = new SaveBinder();
-        FileStream fileStream = new FileStream(path, FileMode.Open);
+        using FileStream fileStream = new FileStream(path, FileMode.Open);
         Level5Save data = formatter.Deserialize(fileStream) as Level5Save;
         fileStream.Close();
 

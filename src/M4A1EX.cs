@@ -4,7 +4,7 @@ public class M4A1EX : MonoBehaviour
 {
     GameObject player;
 
-    GameObject playerAmmo;
+    public GameObject playerAmmo;
     GameObject playerAmmoEX;
 
     void Start()

@@ -26,6 +26,8 @@ public class MovingPlatform : MonoBehaviour
     {
         edgeCollider2D = GetComponent<EdgeCollider2D>();
         rigidBody2D = GetComponent<Rigidbody2D>();
+        // Empty until the first Update casts, so a contact before it finds no rider.
+        raycast1 = new RaycastHit2D[0];
 
         targetPosition = new Vector3[2];
         targetPosition[0] = transform.position;

@@ -280,9 +280,8 @@ public class PlayerController : MonoBehaviour
         
         if (isFlip)
         {
-            // An input of -1 gives a yaw of 180 (left), and an input of +1 gives a yaw of 0
-            // (right).
-            transform.localRotation = Quaternion.Euler(0f, 90 - Input.GetAxis("Horizontal") * 90, 0f);
+            // A negative input gives a yaw of 180 (left), and a positive one a yaw of 0 (right).
+            transform.localRotation = Quaternion.Euler(0f, 90 - Mathf.Sign(Input.GetAxis("Horizontal")) * 90, 0f);
 
             // Shifts the pivot by twice its offset from the collider centre, so the collider stays
             // in place when the sprite mirrors.
@@ -344,7 +343,9 @@ public class PlayerController : MonoBehaviour
         
         if (isDown)
         {
-            RaycastHit2D raycastHit2D = Physics2D.BoxCast(boxCollider2D.bounds.center, boxCollider2D.bounds.size, 0f, Vector2.down, 0.1f);
+            // The ground mask, so the cast meets what the player stands on and not its own collider.
+            LayerMask layerMask = -536870911;
+            RaycastHit2D raycastHit2D = Physics2D.BoxCast(boxCollider2D.bounds.center, boxCollider2D.bounds.size, 0f, Vector2.down, 0.1f, layerMask);
             
             if (raycastHit2D)
             {

@@ -83,7 +83,7 @@ public class SettingData : MonoBehaviour
         BinaryFormatter formatter = new BinaryFormatter();
         // Only SettingSave is accepted from the file. Other types throw SerializationException.
         formatter.Binder = new SaveBinder();
-        FileStream fileStream = new FileStream(path, FileMode.Open);
+        using FileStream fileStream = new FileStream(path, FileMode.Open);
         SettingSave data = formatter.Deserialize(fileStream) as SettingSave;
         fileStream.Close();
 

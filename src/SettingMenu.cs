@@ -81,8 +81,11 @@ public class SettingMenu : MonoBehaviour
                 confirmPreviewText.SetActive(true);
                 confirmCountdownText.SetActive(true);
 
-                // A new countdown starts on every change; a countdown already running is not
-                // stopped here.
+                // A new countdown starts on every change and replaces one already running.
+                if (coroutineConfirmCountdown != null)
+                {
+                    StopCoroutine(coroutineConfirmCountdown);
+                }
                 coroutineConfirmCountdown = StartCoroutine(IEnumeratorConfirmCountdown());
             }
 
@@ -101,6 +104,10 @@ public class SettingMenu : MonoBehaviour
                 confirmPreviewText.SetActive(true);
                 confirmCountdownText.SetActive(true);
 
+                if (coroutineConfirmCountdown != null)
+                {
+                    StopCoroutine(coroutineConfirmCountdown);
+                }
                 coroutineConfirmCountdown = StartCoroutine(IEnumeratorConfirmCountdown());
             }
 
@@ -168,6 +175,8 @@ public class SettingMenu : MonoBehaviour
         masterVolumeSlider.value = SettingData.masterVolume;
         bgmVolumeSlider.value = SettingData.bgmVolume;
         sfxVolumeSlider.value = SettingData.sfxVolume;
+
+        DisplayScreen();
     }
 
     /// <summary>

@@ -61,8 +61,7 @@ public class SideDoor : MonoBehaviour
                     }
                     else
                     {
-                        // The locked sound plays for every slot checked before the key is found,
-                        // so one key press can play it more than once.
+                        // The locked sound plays once, when the last slot holds no key either.
                         for (int i = 0; i < player.GetComponent<PlayerItem>().item.Length; i++)
                         {
                             if (player.GetComponent<PlayerItem>().item[i] == item)
@@ -74,7 +73,7 @@ public class SideDoor : MonoBehaviour
 
                                 i = player.GetComponent<PlayerItem>().item.Length;
                             }
-                            else
+                            else if (i == player.GetComponent<PlayerItem>().item.Length - 1)
                             {
                                 Locked();
                             }
@@ -197,14 +196,20 @@ public class SideDoor : MonoBehaviour
         if (collision.gameObject.tag == "Player")
         {
             isPlayer -= 1;
-            // Direction resets to 0 on exit, and 0 opens nothing.
-            playerDirection = 0;
+            // Direction resets to 0 once the last collider has left, and 0 opens nothing.
+            if (isPlayer == 0)
+            {
+                playerDirection = 0;
+            }
         }
 
         if (collision.gameObject.tag == "Enemy")
         {
             isEnemy -= 1;
-            enemyDirection = 0;
+            if (isEnemy == 0)
+            {
+                enemyDirection = 0;
+            }
         }
     }
 }

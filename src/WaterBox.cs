@@ -14,13 +14,15 @@ public class WaterBox : MonoBehaviour
     {
         boxCollider2D = GetComponent<BoxCollider2D>();
         audioSource = GetComponent<AudioSource>();
+        // Cast once here too, so a player already touching the box at the first contact counts.
+        raycast1 = Physics2D.BoxCastAll(boxCollider2D.bounds.center, boxCollider2D.bounds.size, 0, Vector2.up, 1);
     }
 
     void Update()
     {
         Vector2 point1 = boxCollider2D.bounds.center;
 
-        // No layer mask, so every layer is hit; raycast1 is null until the first Update.
+        // No layer mask, so every layer is hit.
         raycast1 = Physics2D.BoxCastAll(point1, boxCollider2D.bounds.size, 0, Vector2.up, 1);
     }
 

@@ -81,7 +81,7 @@ namespace UnityEngine
             held.Remove(key);
         }
 
-        /// <summary>Host side: sets "Mouse X" or "Mouse Y" for the frames to come.</summary>
+        /// <summary>Host side: sets an axis ("Mouse X", or "Horizontal" as a stick) over its keys.</summary>
         public static void SetAxis(string axisName, float value)
         {
             axes[axisName] = value;
@@ -119,6 +119,10 @@ namespace UnityEngine
 
         public static float GetAxis(string axisName)
         {
+            if (axes.TryGetValue(axisName, out float value))
+            {
+                return value;
+            }
             switch (axisName)
             {
                 case "Horizontal":
@@ -126,7 +130,7 @@ namespace UnityEngine
                 case "Vertical":
                     return (held.Contains("w") || held.Contains("up") ? 1 : 0) - (held.Contains("s") || held.Contains("down") ? 1 : 0);
             }
-            return axes.TryGetValue(axisName, out float value) ? value : 0;
+            return 0;
         }
     }
 

@@ -99,6 +99,15 @@ public class PlayerTests : Scene
         Assert.Equal(1.5f, Y, 2);
         Assert.True(player.isGround);
         Assert.True(Plays(1, "Player_Legs_Stand_Idle"));
+
+        // A stick's small first push turns the player fully round, and back.
+        Input.SetAxis("Horizontal", 0.05f);
+        Host.Step(Frame);
+        Assert.Equal(1, player.direction);
+        Input.SetAxis("Horizontal", -0.05f);
+        Host.Step(Frame);
+        Assert.Equal(-1, player.direction);
+        Assert.Equal(180f, player.transform.eulerAngles.y, 1);
         Assert.Empty(Host.errors);
     }
 
@@ -200,6 +209,8 @@ public class PlayerTests : Scene
     [Fact]
     public void FireSpendsARoundThroughTheClipEventAndReloadRefills()
     {
+        // An M4A1EX holds the round that it sets in slot 0 each frame.
+        player.gameObject.AddComponent<M4A1EX>().playerAmmo = player.gameObjects[0];
         PlayerBody body = player.animator[2].GetComponent<PlayerBody>();
         Key("space");
         Assert.True(Plays(2, "Player_Body_Fire"));

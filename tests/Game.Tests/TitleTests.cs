@@ -269,11 +269,15 @@ public class TitleTests : Scene
         Assert.Equal(FullScreenMode.ExclusiveFullScreen, Screen.fullScreenMode);
         Assert.Equal(0, setting.screenModeDropDown.value);
 
+        // A second change within the countdown replaces it, so Confirm keeps both.
+        setting.screenModeDropDown.value = 3;
+        Host.Run(5);
         setting.resolutionDropDown.value = 0;
         Host.Step(Frame);
         Click<SettingMenu>("Confirm");
         Host.Run(11);
         Assert.Equal(800, Screen.width);
+        Assert.Equal(FullScreenMode.Windowed, Screen.fullScreenMode);
         Assert.Equal(0, SettingData.resolution);
     }
 
@@ -373,6 +377,16 @@ public class TitleTests : Scene
         Host.Run(1.1f);
         Assert.True(music.isPlaying);
         Assert.Equal(0.4f, music.volume, 3);
+
+        // A fade in asked during a fade out takes over, and a later fade out still runs.
+        BGMController.FadeOut();
+        Host.Run(0.5f);
+        BGMController.FadeIn();
+        Host.Run(1.1f);
+        Assert.Equal(0.4f, music.volume, 3);
+        BGMController.FadeOut();
+        Host.Run(1.1f);
+        Assert.False(music.isPlaying);
     }
 
     [Fact]

@@ -511,6 +511,15 @@ public class WorldTests : Scene
         generator.duration = 2;
         Host.Run(4.1f);
         Assert.Equal(3, Host.Objects().FindAll(g => g.name == "Rock(Clone)").Count);
+
+        // A tilted belt running left still shows its slope.
+        GameObject tilted = Build.Box("Tilted Belt", new Vector2(60, 0.75f), new Vector2(10, 0.5f));
+        tilted.transform.rotation = Quaternion.Euler(0, 0, 20);
+        tilted.AddComponent<Animator>();
+        tilted.AddComponent<ConveyorBelt>().speed = -3;
+        Host.Step(Frame);
+        Vector3 along = tilted.transform.rotation * Vector3.right;
+        Assert.Equal(Mathf.Tan(20 * Mathf.Deg2Rad), along.y / along.x, 3);
     }
 
     [Fact]
