@@ -106,8 +106,9 @@ public class Boss4 : MonoBehaviour
 
     void AI()
     {
-        // Death overrides every other state, checked before anything else each frame.
-        if (GetComponent<HPController>().hp <= 0f)
+        // Death overrides every other state, checked before anything else each frame, until the
+        // fade out has begun.
+        if (GetComponent<HPController>().hp <= 0f && animatorState != "Boss 4_Dead_Fade Out")
         {
             animatorState = "Boss 4_Dead";
             return;

@@ -713,12 +713,13 @@ public class Enemy1 : MonoBehaviour
                     {
                         actionState = "Jump";
                         AnimatorPlayClip("Enemy 1_Jump");
+                        jumpHeight = transform.position.y;
                         Jump();
                     }
                     else if (actionState == "Jump")
                     {
-                        jumpHeight = transform.position.y;
-                        if (transform.position.y <= jumpHeight && isGround)
+                        jumpHeight = Mathf.Max(jumpHeight, transform.position.y);
+                        if (transform.position.y < jumpHeight && isGround)
                         {
                             actionState = null;
                         }
@@ -864,6 +865,7 @@ public class Enemy1 : MonoBehaviour
             case chaseModeEnum.Idle:
                 AnimatorPlayClip("Enemy 1_Stand_Idle");
                 Flip(playerPosition);
+                Idle();
                 break;
             case chaseModeEnum.Move:
                 if (isGround && !isHole && !isFaceBlock && !isFaceWall && !isFaceHole && !isFaceTrap && actionState == null)
@@ -911,12 +913,13 @@ public class Enemy1 : MonoBehaviour
                     {
                         actionState = "Jump";
                         AnimatorPlayClip("Enemy 1_Jump");
+                        jumpHeight = transform.position.y;
                         Jump();
                     }
                     else if (actionState == "Jump")
                     {
-                        jumpHeight = transform.position.y;
-                        if (transform.position.y <= jumpHeight && isGround)
+                        jumpHeight = Mathf.Max(jumpHeight, transform.position.y);
+                        if (transform.position.y < jumpHeight && isGround)
                         {
                             actionState = null;
                         }

@@ -245,6 +245,8 @@ public class Enemy1Backup : MonoBehaviour
         animator.enabled = false;
         rigidBody2D.sharedMaterial.friction = 10;
         rigidBody2D.sharedMaterial = rigidBody2D.sharedMaterial;
+        // A dormant enemy forgets the player, as CheckSpot no longer runs to reset it.
+        isSpot = false;
     }
     //--------------------------------------------------------------------------------------------将用来添加用户自定义方法「更新生命值」
     private void CheckHP()
@@ -646,8 +648,7 @@ public class Enemy1Backup : MonoBehaviour
         //如果 两个向量之间的距离「玩家与自身之间的距离」 大于 60 视线范围
         if (Vector3.Distance(player.transform.position, transform.position) > 60)
         {
-            // This matches the 60-unit activity radius in Update, so spotting resets once the
-            // enemy goes dormant.
+            // Close to the 60-unit activity radius in Update; beyond that, Rest resets spotting.
             isSpot = false;
         }
     }
@@ -851,6 +852,7 @@ public class Enemy1Backup : MonoBehaviour
                 inputFlip = 0;
                 inputJump = 0;
                 inputCrouch = 0;
+                inputHorizontal = 0;
                 //如果 协程「巡逻」不为「空」
                 if (coroutinePatrol != null)
                 {
@@ -864,6 +866,7 @@ public class Enemy1Backup : MonoBehaviour
                 inputFlip = 0;
                 inputJump = 0;
                 inputCrouch = 0;
+                inputHorizontal = 0;
             }
             //否则 如果 AI模式等于3
             else if (aiMode == 3)
@@ -878,8 +881,6 @@ public class Enemy1Backup : MonoBehaviour
                     coroutineFire = null;
                 }
             }
-            // inputHorizontal is not cleared here. Search and Patrol write it anew, and
-            // IEnumeratorFire zeroes it.
             aiMode = mode;
         }
     }
@@ -1314,7 +1315,7 @@ public class Enemy1Backup : MonoBehaviour
             //不是在地面上
             {
                 //速度 = 获取和评估速度「获取和评估速度X，[输入水平 * 速度]，5」
-                velocity = Vector2.Lerp(velocity, new Vector2(inputHorizontal * speed, inputHorizontal * speed), 5 * Time.deltaTime);
+                velocity = Vector2.Lerp(velocity, new Vector2(inputHorizontal * speed, inputVertical * speed), 5 * Time.deltaTime);
             }
             //如果 输入水平不等于 0 且 是墙壁
             if (inputHorizontal != 0 && isWall)

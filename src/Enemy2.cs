@@ -693,14 +693,15 @@ public class Enemy2 : MonoBehaviour
                         // a walking branch.
                         actionState = "Jump";
                         AnimatorPlayClip("Enemy 2_Jump");
+                        jumpHeight = transform.position.y;
                         Jump();
                     }
 
                     else if (actionState == "Jump")
                     {
-                        jumpHeight = transform.position.y;
+                        jumpHeight = Mathf.Max(jumpHeight, transform.position.y);
 
-                        if (transform.position.y <= jumpHeight && isGround == true)
+                        if (transform.position.y < jumpHeight && isGround == true)
                             actionState = null;
                     }
                 }
@@ -862,6 +863,7 @@ public class Enemy2 : MonoBehaviour
             case chaseModeEnum.Idle:
                 AnimatorPlayClip("Enemy 2_Stand_Idle");
                 Flip(playerPosition);
+                Idle();
                 break;
 
             case chaseModeEnum.Move:
@@ -918,14 +920,15 @@ public class Enemy2 : MonoBehaviour
                     {
                         actionState = "Jump";
                         AnimatorPlayClip("Enemy 2_Jump");
+                        jumpHeight = transform.position.y;
                         Jump();
                     }
 
                     else if (actionState == "Jump")
                     {
-                        jumpHeight = transform.position.y;
+                        jumpHeight = Mathf.Max(jumpHeight, transform.position.y);
 
-                        if (transform.position.y <= jumpHeight && isGround == true)
+                        if (transform.position.y < jumpHeight && isGround == true)
                             actionState = null;
                     }
                 }
@@ -1091,7 +1094,7 @@ public class Enemy2 : MonoBehaviour
     // 死亡
     void Dead()
     {
-        if (actionState != "Dead" || actionState != "Fade Out")
+        if (actionState != "Dead" && actionState != "Fade Out")
         {
             actionState = "Dead";
             // Disabling the animator, freezing the body and removing the collider stop movement

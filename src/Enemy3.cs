@@ -675,12 +675,13 @@ public class Enemy3 : MonoBehaviour
                     {
                         actionState = "Jump";
                         AnimatorPlayClip("Enemy 3_Jump");
+                        jumpHeight = transform.position.y;
                         Jump();
                     }
                     else if (actionState == "Jump")
                     {
-                        jumpHeight = transform.position.y;
-                        if (transform.position.y <= jumpHeight && isGround)
+                        jumpHeight = Mathf.Max(jumpHeight, transform.position.y);
+                        if (transform.position.y < jumpHeight && isGround)
                         {
                             actionState = null;
                         }
@@ -815,6 +816,7 @@ public class Enemy3 : MonoBehaviour
             case chaseModeEnum.Idle:
                 AnimatorPlayClip("Enemy 3_Stand_Idle");
                 Flip(playerPosition);
+                Idle();
                 break;
             case chaseModeEnum.Move:
                 if (isGround && !isHole && !isFaceBlock && !isFaceWall && !isFaceHole && !isFaceTrap && actionState == null)
@@ -859,12 +861,13 @@ public class Enemy3 : MonoBehaviour
                     {
                         actionState = "Jump";
                         AnimatorPlayClip("Enemy 3_Jump");
+                        jumpHeight = transform.position.y;
                         Jump();
                     }
                     else if (actionState == "Jump")
                     {
-                        jumpHeight = transform.position.y;
-                        if (transform.position.y <= jumpHeight && isGround)
+                        jumpHeight = Mathf.Max(jumpHeight, transform.position.y);
+                        if (transform.position.y < jumpHeight && isGround)
                         {
                             actionState = null;
                         }
@@ -1007,7 +1010,7 @@ public class Enemy3 : MonoBehaviour
     }
     void Dead()
     {
-        if (actionState != "Dead" || actionState != "Fade Out")
+        if (actionState != "Dead" && actionState != "Fade Out")
         {
             actionState = "Dead";
             // Stopping the animator keeps the last pose. Freezing the body and disabling the

@@ -169,6 +169,8 @@ public class Enemy3Backup : MonoBehaviour
 		// The material is reassigned to itself so the changed friction takes effect. Editing the
 		// shared material alone does not reach the body.
 		rigidBody2D.sharedMaterial = rigidBody2D.sharedMaterial;
+		// A dormant enemy forgets the player, as CheckSpot no longer runs to reset it.
+		isSpot = false;
 	}
 
 	private void CheckHP()
@@ -578,6 +580,7 @@ public class Enemy3Backup : MonoBehaviour
 				inputFlip = 0;
 				inputJump = 0;
 				inputCrouch = 0;
+				inputHorizontal = 0;
 
 				if (coroutinePatrol != null)
 				{
@@ -590,6 +593,7 @@ public class Enemy3Backup : MonoBehaviour
 				inputFlip = 0;
 				inputJump = 0;
 				inputCrouch = 0;
+				inputHorizontal = 0;
 			}
 			else if (aiMode == 3)
 			{
@@ -973,7 +977,7 @@ public class Enemy3Backup : MonoBehaviour
 			}
 			else
 			{
-				velocity = Vector2.Lerp(velocity, new Vector2(inputHorizontal * speed, inputHorizontal * speed), 5 * Time.deltaTime);
+				velocity = Vector2.Lerp(velocity, new Vector2(inputHorizontal * speed, inputVertical * speed), 5 * Time.deltaTime);
 			}
 
 			if (inputHorizontal != 0 && isWall)

@@ -530,14 +530,15 @@ if(actionState == null)
 {
 actionState = "Jump";
 AnimatorPlayClip("Enemy 4_Jump");
+jumpHeight = transform.position.y;
 Jump();
 }
 else if(actionState == "Jump")
 {
-// jumpHeight is set to the current height just before the compare, so the test passes whenever the
-// enemy is grounded.
-jumpHeight = transform.position.y;
-if(transform.position.y <= jumpHeight && isGround)
+// jumpHeight keeps the peak of the jump, so the state clears once the enemy is below it and
+// grounded again.
+jumpHeight = Mathf.Max(jumpHeight, transform.position.y);
+if(transform.position.y < jumpHeight && isGround)
 {actionState = null;}
 }
 }
@@ -660,6 +661,7 @@ switch(chaseMode)
 case chaseModeEnum.Idle:
 AnimatorPlayClip("Enemy 4_Stand_Idle");
 Flip(playerPosition);
+Idle();
 break;
 case chaseModeEnum.Move:
 if(isGround && !isHole && !isFaceBlock && !isFaceWall && !isFaceHole && !isFaceTrap && actionState == null)
@@ -703,12 +705,13 @@ if(actionState == null)
 {
 actionState = "Jump";
 AnimatorPlayClip("Enemy 4_Jump");
+jumpHeight = transform.position.y;
 Jump();
 }
 else if(actionState == "Jump")
 {
-jumpHeight = transform.position.y;
-if(transform.position.y <= jumpHeight && isGround)
+jumpHeight = Mathf.Max(jumpHeight, transform.position.y);
+if(transform.position.y < jumpHeight && isGround)
 {actionState = null;}
 }
 }
@@ -829,7 +832,7 @@ actionState = null;
 }
 void Dead()
 {
-if(actionState != "Dead" || actionState != "Fade Out")
+if(actionState != "Dead" && actionState != "Fade Out")
 {
 actionState = "Dead";
 // The animator is turned off so it no longer overrides the sprite colour as it fades.

@@ -637,7 +637,7 @@ public class Enemy4Backup : MonoBehaviour
 		}
 
 		// On leaving a mode, its leftover inputs and coroutine are cleared so that they do not
-		// keep acting in the next mode. inputHorizontal is not cleared here.
+		// keep acting in the next mode.
 		if (aiMode != mode)
 		{
 			if (aiMode == 1)
@@ -645,6 +645,7 @@ public class Enemy4Backup : MonoBehaviour
 				inputFlip = 0;
 				inputJump = 0;
 				inputCrouch = 0;
+				inputHorizontal = 0;
 				if (coroutinePatrol != null)
 				{
 					StopCoroutine(coroutinePatrol);
@@ -656,6 +657,7 @@ public class Enemy4Backup : MonoBehaviour
 				inputFlip = 0;
 				inputJump = 0;
 				inputCrouch = 0;
+				inputHorizontal = 0;
 			}
 			else if (aiMode == 3)
 			{
@@ -1040,7 +1042,7 @@ public class Enemy4Backup : MonoBehaviour
 			}
 			else
 			{
-				velocity = Vector2.Lerp(velocity, new Vector2(inputHorizontal * speed, inputHorizontal * speed), 5 * Time.deltaTime);
+				velocity = Vector2.Lerp(velocity, new Vector2(inputHorizontal * speed, inputVertical * speed), 5 * Time.deltaTime);
 			}
 
 			if (inputHorizontal != 0 && isWall)

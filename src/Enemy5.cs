@@ -930,13 +930,14 @@ public class Enemy5 : MonoBehaviour
                         AnimatorPlayClip("Enemy 5_Jump");
 
 
+                        jumpHeight = transform.position.y;
                         Jump();
                     }
                     else if (actionState == "Jump")
                     {
-                        jumpHeight = transform.position.y;
+                        jumpHeight = Mathf.Max(jumpHeight, transform.position.y);
 
-                        if (transform.position.y <= jumpHeight && isGround)
+                        if (transform.position.y < jumpHeight && isGround)
                         {
                             actionState = null;
                         }
@@ -1109,6 +1110,7 @@ public class Enemy5 : MonoBehaviour
 
 
                 Flip(playerPosition);
+                Idle();
 
                 break;
 
@@ -1166,13 +1168,14 @@ public class Enemy5 : MonoBehaviour
                         AnimatorPlayClip("Enemy 5_Jump");
 
 
+                        jumpHeight = transform.position.y;
                         Jump();
                     }
                     else if (actionState == "Jump")
                     {
-                        jumpHeight = transform.position.y;
+                        jumpHeight = Mathf.Max(jumpHeight, transform.position.y);
 
-                        if (transform.position.y <= jumpHeight && isGround)
+                        if (transform.position.y < jumpHeight && isGround)
                         {
                             actionState = null;
                         }
@@ -1341,7 +1344,7 @@ public class Enemy5 : MonoBehaviour
 
     void Dead()
     {
-        if (actionState != "Dead" || actionState != "Fade Out")
+        if (actionState != "Dead" && actionState != "Fade Out")
         {
             actionState = "Dead";
 

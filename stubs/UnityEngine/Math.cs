@@ -60,6 +60,11 @@ namespace UnityEngine
             return f >= 0 ? 1f : -1f;
         }
 
+        public static float Max(float a, float b)
+        {
+            return Math.Max(a, b);
+        }
+
         public static float Lerp(float a, float b, float t)
         {
             t = Math.Clamp(t, 0f, 1f);

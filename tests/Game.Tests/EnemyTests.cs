@@ -117,6 +117,40 @@ public class EnemyTests : Scene
         Assert.False(enemy.isAlert);
     }
 
+    /// <summary>
+    /// Set to stand once it sees the player (chase or search mode 0), an enemy that was walking its
+    /// patrol stops.
+    /// </summary>
+    [Theory]
+    [InlineData("Enemy1", "chaseMode", 0.5f)]
+    [InlineData("Enemy1Backup", "searchMode", 1.6f)]
+    public void AnEnemySetToStandOnSightStopsWalking(string type, string mode, float walking)
+    {
+        MonoBehaviour enemy = Enemy(type);
+        var info = enemy.GetType().GetField(mode);
+        info.SetValue(enemy, info.FieldType.IsEnum ? Enum.ToObject(info.FieldType, 0) : 0);
+        Host.Run(walking);
+        player.transform.position = new Vector2(enemy.transform.position.x + 18, 1.5f);
+        Host.Run(1);
+        float x = enemy.transform.position.x;
+        Host.Run(1);
+        Assert.Equal(x, enemy.transform.position.x, 1);
+    }
+
+    [Theory]
+    [InlineData("Enemy1Backup")]
+    [InlineData("Enemy3Backup")]
+    [InlineData("Enemy4Backup")]
+    public void AnOlderEnemyPatrollingOnALadderInTheAirKeepsItsHeight(string type)
+    {
+        MonoBehaviour enemy = Enemy(type);
+        enemy.transform.position = new Vector2(40, 6);
+        Build.Box("Ladder", new Vector2(42, 8), new Vector2(10, 14), 2, "Ladder", true);
+        Host.Run(3);
+        Assert.True(enemy.transform.position.x > 42);
+        Assert.InRange(enemy.transform.position.y, 5.5f, 6.5f);
+    }
+
     [Fact]
     public void BeyondFiftyAnEnemyRestsInPlace()
     {
