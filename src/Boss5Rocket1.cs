@@ -16,17 +16,15 @@ public class Boss5Rocket1 : MonoBehaviour
 
         // Rotate
         var dir = player.GetComponent<BoxCollider2D>().bounds.center - transform.position;
-        var dir2 = new Vector3(dir.x, dir.y, dir.z);
         // Atan2 gives the aim angle in degrees from the x axis, e.g. target up-right at (1,1)
         // gives 45.
-        var angle = ((Mathf.Atan2(dir2.y, dir2.x) * Mathf.Rad2Deg));
+        var angle = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;
         Quaternion angleAxis = Quaternion.AngleAxis(angle, Vector3.forward);
 
         transform.rotation = angleAxis;
 
         // Go to player
-        Vector3 velocity_2 = new Vector2(Mathf.Cos(transform.eulerAngles.z * Mathf.Deg2Rad), Mathf.Sin(transform.eulerAngles.z * Mathf.Deg2Rad));
-        velocity = velocity_2 * 10f;
+        velocity = new Vector2(Mathf.Cos(transform.eulerAngles.z * Mathf.Deg2Rad), Mathf.Sin(transform.eulerAngles.z * Mathf.Deg2Rad)) * 10f;
     }
 
     /// <summary>

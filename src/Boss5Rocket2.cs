@@ -21,8 +21,7 @@ public class Boss5Rocket2 : MonoBehaviour
     {
         // Rotate
         var dir = player.GetComponent<BoxCollider2D>().bounds.center - transform.position;
-        var dir2 = new Vector3(dir.x, dir.y, dir.z);
-        var angle = ((Mathf.Atan2(dir2.y, dir2.x) * Mathf.Rad2Deg));
+        var angle = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;
         Quaternion angleAxis = Quaternion.AngleAxis(angle, Vector3.forward);
 
         // Turns only part of the way each frame, so the rocket curves toward the player instead of
@@ -30,10 +29,9 @@ public class Boss5Rocket2 : MonoBehaviour
         transform.rotation = Quaternion.Slerp(transform.rotation, angleAxis, 5f * Time.deltaTime);
 
         // Go to player
-        Vector3 velocity_2 = new Vector2(Mathf.Cos(transform.eulerAngles.z * Mathf.Deg2Rad), Mathf.Sin(transform.eulerAngles.z * Mathf.Deg2Rad));
         // Direction is recomputed every frame from the current rotation, so speed stays 5 while
         // steering.
-        velocity = velocity_2 * 5f;
+        velocity = new Vector2(Mathf.Cos(transform.eulerAngles.z * Mathf.Deg2Rad), Mathf.Sin(transform.eulerAngles.z * Mathf.Deg2Rad)) * 5f;
     }
 
     /// <summary>

@@ -13,8 +13,7 @@ public class Boss5Rocket3 : MonoBehaviour
         rigidBody2D = GetComponent<Rigidbody2D>();
         
         // Move forward
-        Vector3 velocity_2 = new Vector2(Mathf.Cos(transform.eulerAngles.z * Mathf.Deg2Rad), Mathf.Sin(transform.eulerAngles.z * Mathf.Deg2Rad));
-        velocity = velocity_2 * 5f;
+        velocity = new Vector2(Mathf.Cos(transform.eulerAngles.z * Mathf.Deg2Rad), Mathf.Sin(transform.eulerAngles.z * Mathf.Deg2Rad)) * 5f;
     }
 
     void FixedUpdate()

@@ -299,7 +299,7 @@ public class Enemy1 : MonoBehaviour
         Vector2 slopeCheckSize = new Vector2(boxCollider2D.bounds.size.x, boxCollider2D.bounds.size.y / 2);
         Vector2 slopeCheckDirection = new Vector2(direction, Mathf.Tan(60 * Mathf.Deg2Rad));
         float slopeCheckDistance = 0.1f / Mathf.Cos(60 * Mathf.Deg2Rad);
-        var checkFaceChectFaceSlope = Physics2D.BoxCast(slopeCheckPoint, slopeCheckSize, 0f, slopeCheckDirection, slopeCheckDistance, wallCheck);
+        var checkFaceSlope = Physics2D.BoxCast(slopeCheckPoint, slopeCheckSize, 0f, slopeCheckDirection, slopeCheckDistance, wallCheck);
 
         Vector2 landCheckPoint = boxCollider2D.bounds.center + new Vector3(0, boxCollider2D.bounds.size.y / 4);
         Vector2 landCheckSize = new Vector2(boxCollider2D.bounds.size.x, boxCollider2D.bounds.size.y / 2);
@@ -336,10 +336,9 @@ public class Enemy1 : MonoBehaviour
         float wallCheckDistance5 = boxCollider2D.bounds.size.y - checkFaceWall3.distance;
         var checkFaceWall5 = Physics2D.BoxCast(wallCheckPoint5, wallCheckSize5, 0f, wallCheckDirection5, wallCheckDistance5, wallCheck);
 
-        // The slope of the obstacle top is taken between the two drop rays. 57.29578 converts
-        // radians to degrees.
-        float checkFaceWallAngle = Mathf.Atan(((checkFaceWall2.distance - (checkFaceWall3.distance)) / 0.05f)) * 57.29578f;
-        if (checkFaceChectFaceSlope || checkFaceLanderIn)
+        // The slope of the obstacle top is taken between the two drop rays.
+        float checkFaceWallAngle = Mathf.Atan((checkFaceWall2.distance - checkFaceWall3.distance) / 0.05f) * Mathf.Rad2Deg;
+        if (checkFaceSlope || checkFaceLanderIn)
         {
             // An obstacle only counts as climbable if all of these hold: the top corner is free,
             // the top is flatter than 60° and has headroom, and it is less than 3 units above the

@@ -428,7 +428,7 @@ public class Enemy3 : MonoBehaviour
     {
         // Layer 8 is checked on its own for overlap. mask2 also includes the solid layers, so
         // walls between the eye and the player block sight.
-        int mask1 = (int)1 << 8;
+        int mask1 = 1 << 8;
         int mask2 = 1 << 0 | 1 << 8 | 1 << 29 | 1 << 30 | 1 << 31;
         Vector2 origin1 = gameObjects[0].transform.position;
         Vector2 origin2 = gameObjects[0].transform.position;
@@ -479,7 +479,7 @@ public class Enemy3 : MonoBehaviour
     }
     void CheckRange()
     {
-        int mask1 = (int)1 << 8;
+        int mask1 = 1 << 8;
         int mask2 = 1 << 0 | 1 << 8 | 1 << 29 | 1 << 30 | 1 << 31;
         // Forward rays at the heights of gameObjects[1] and gameObjects[2], starting at the front
         // edge of the body.

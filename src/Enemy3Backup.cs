@@ -266,13 +266,13 @@ public class Enemy3Backup : MonoBehaviour
 			// The slope angle comes from the height difference over a 0.001 horizontal step at the
 			// lower corner. Example: a difference of 0.001 gives atan2(0.001, 0.001), which is
 			// 45°.
-			slopeAngle = Mathf.Atan2(hitSlope1.distance - hitDistance1.distance, 0.001f) * 57.29578f;
+			slopeAngle = Mathf.Atan2(hitSlope1.distance - hitDistance1.distance, 0.001f) * Mathf.Rad2Deg;
 			slopeDirection = new Vector2(Mathf.Cos(slopeAngle * Mathf.Deg2Rad) * direction, Mathf.Sin(slopeAngle * Mathf.Deg2Rad) * -1 * direction);
 		}
 		else if (hitDistance1.distance > hitDistance2.distance)
 		{
 			RaycastHit2D hitSlope2 = Physics2D.Raycast(boxCollider2D.bounds.center + new Vector3(boxCollider2D.bounds.extents.x - 0.001f, -boxCollider2D.bounds.extents.y), Vector2.down, Mathf.Infinity, mask);
-			slopeAngle = Mathf.Atan2(hitSlope2.distance - hitDistance2.distance, 0.001f) * 57.29578f;
+			slopeAngle = Mathf.Atan2(hitSlope2.distance - hitDistance2.distance, 0.001f) * Mathf.Rad2Deg;
 			slopeDirection = new Vector2(Mathf.Cos(slopeAngle * Mathf.Deg2Rad) * direction, Mathf.Sin(slopeAngle * Mathf.Deg2Rad) * +1 * direction);
 		}
 
@@ -351,7 +351,7 @@ public class Enemy3Backup : MonoBehaviour
 		RaycastHit2D hitHead3 = Physics2D.BoxCast(originHead3, sizeHead3, 0, directionHead3, distanceHead3, mask);
 
 		// Steepness of the obstacle top, from two downward rays 0.05 apart in front of the body.
-		float slopeHead = Mathf.Atan((hitBlock.distance - hitHead1.distance) / 0.05f) * 57.29578f;
+		float slopeHead = Mathf.Atan((hitBlock.distance - hitHead1.distance) / 0.05f) * Mathf.Rad2Deg;
 
 		if (hit1 || hit2)
 		{
