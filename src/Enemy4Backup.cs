@@ -275,61 +275,61 @@ public class Enemy4Backup : MonoBehaviour
 		LayerMask layerMask = unchecked((int)0b_10100000_00000000_00000000_00000001);
 
 		//とりあえずTrue Falseを返す場合
-		Vector2 v2First = boxCollider2D.bounds.center + new Vector3(0, -boxCollider2D.bounds.size.y / 4);
-		Vector2 v2Second = new Vector2(boxCollider2D.bounds.size.x, boxCollider2D.bounds.size.y / 2);
+		Vector2 origin1 = boxCollider2D.bounds.center + new Vector3(0, -boxCollider2D.bounds.size.y / 4);
+		Vector2 size1 = new Vector2(boxCollider2D.bounds.size.x, boxCollider2D.bounds.size.y / 2);
 		// Cast direction (direction, tan 60) climbs at 60 degrees, and 0.1 / cos 60 = 0.2 gives
 		// the length. Ground up to 60 degrees counts as a hit on the lower half of the body.
-		Vector2 v2Third = new Vector2(direction, Mathf.Tan(Mathf.PI / 3));
-		float f = 0.1f / Mathf.Cos(Mathf.PI / 3);
+		Vector2 direction1 = new Vector2(direction, Mathf.Tan(Mathf.PI / 3));
+		float distance1 = 0.1f / Mathf.Cos(Mathf.PI / 3);
 
-		RaycastHit2D raycast1 = Physics2D.BoxCast(v2First, v2Second, 0, v2Third, f, layerMask);
+		RaycastHit2D hit1 = Physics2D.BoxCast(origin1, size1, 0, direction1, distance1, layerMask);
 
-		Vector2 v2Fourth = boxCollider2D.bounds.center + new Vector3(0, boxCollider2D.bounds.size.y / 4);
-		Vector2 v2Fifth = new Vector2(boxCollider2D.bounds.size.x, boxCollider2D.bounds.size.y / 2);
-		Vector2 v2Sixth = Vector2.right * direction;
-		float ff = 0.1f;
+		Vector2 origin2 = boxCollider2D.bounds.center + new Vector3(0, boxCollider2D.bounds.size.y / 4);
+		Vector2 size2 = new Vector2(boxCollider2D.bounds.size.x, boxCollider2D.bounds.size.y / 2);
+		Vector2 direction2 = Vector2.right * direction;
+		float distance2 = 0.1f;
 
-		RaycastHit2D raycast2 = Physics2D.BoxCast(v2Fourth, v2Fifth, 0, v2Sixth, ff, layerMask);
+		RaycastHit2D hit2 = Physics2D.BoxCast(origin2, size2, 0, direction2, distance2, layerMask);
 
-		Vector2 v2Seventh = boxCollider2D.bounds.center + new Vector3(boxCollider2D.bounds.extents.x * direction, boxCollider2D.bounds.extents.y);
-		Vector2 v2Eighth = Vector2.right * direction;
-		float fff = 0.1f;
+		Vector2 origin3 = boxCollider2D.bounds.center + new Vector3(boxCollider2D.bounds.extents.x * direction, boxCollider2D.bounds.extents.y);
+		Vector2 direction3 = Vector2.right * direction;
+		float distance3 = 0.1f;
 
-		RaycastHit2D raycast3 = Physics2D.Raycast(v2Seventh, v2Eighth, fff, layerMask);
+		RaycastHit2D hit3 = Physics2D.Raycast(origin3, direction3, distance3, layerMask);
 
-		Vector2 v2Nineth = boxCollider2D.bounds.center + new Vector3((boxCollider2D.bounds.extents.x + 0.05f) * direction, boxCollider2D.bounds.extents.y);
-		Vector2 v2Tenth = Vector2.down;
-		float ffff = boxCollider2D.bounds.size.y;
-		RaycastHit2D raycastTest = Physics2D.Raycast(v2Nineth, v2Tenth, ffff, layerMask);
+		Vector2 originBlock = boxCollider2D.bounds.center + new Vector3((boxCollider2D.bounds.extents.x + 0.05f) * direction, boxCollider2D.bounds.extents.y);
+		Vector2 directionBlock = Vector2.down;
+		float distanceBlock = boxCollider2D.bounds.size.y;
+		RaycastHit2D hitBlock = Physics2D.Raycast(originBlock, directionBlock, distanceBlock, layerMask);
 
-		Vector2 v2Eleventh = boxCollider2D.bounds.center + new Vector3((boxCollider2D.bounds.extents.x + 0.1f) * direction, boxCollider2D.bounds.extents.y);
-		Vector2 v2Twelfth = Vector2.down;
-		float fffff = boxCollider2D.bounds.size.y;
-		RaycastHit2D raycastTest2 = Physics2D.Raycast(v2Eleventh, v2Twelfth, fffff, layerMask);
-		Vector2 fourth = raycastTest2.point;
-		Vector2 twelthth = Vector2.up;
-		float fourfff = boxCollider2D.bounds.size.y;
-		RaycastHit2D raycastTest3 = Physics2D.Raycast(fourth, twelthth, fourfff, layerMask);
+		Vector2 originHead1 = boxCollider2D.bounds.center + new Vector3((boxCollider2D.bounds.extents.x + 0.1f) * direction, boxCollider2D.bounds.extents.y);
+		Vector2 directionHead1 = Vector2.down;
+		float distanceHead1 = boxCollider2D.bounds.size.y;
+		RaycastHit2D hitHead1 = Physics2D.Raycast(originHead1, directionHead1, distanceHead1, layerMask);
+		Vector2 originHead2 = hitHead1.point;
+		Vector2 directionHead2 = Vector2.up;
+		float distanceHead2 = boxCollider2D.bounds.size.y;
+		RaycastHit2D hitHead2 = Physics2D.Raycast(originHead2, directionHead2, distanceHead2, layerMask);
 
-		Vector2 fifth = boxCollider2D.bounds.center;
-		Vector2 thirteenth = new Vector2(boxCollider2D.bounds.size.x, boxCollider2D.bounds.size.y);
-		Vector2 fourteenth = Vector2.up;
+		Vector2 originHead3 = boxCollider2D.bounds.center;
+		Vector2 sizeHead3 = new Vector2(boxCollider2D.bounds.size.x, boxCollider2D.bounds.size.y);
+		Vector2 directionHead3 = Vector2.up;
 		// Casts the whole box upward by the height of the step ahead, to check that the enemy
 		// would fit standing on it.
-		float fiffff = boxCollider2D.bounds.size.y - raycastTest2.distance;
-		RaycastHit2D raycastTest4 = Physics2D.BoxCast(fifth, thirteenth, 0, fourteenth, fiffff, layerMask);
+		float distanceHead3 = boxCollider2D.bounds.size.y - hitHead1.distance;
+		RaycastHit2D hitHead3 = Physics2D.BoxCast(originHead3, sizeHead3, 0, directionHead3, distanceHead3, layerMask);
 
 		// The slope of the step top, taken from two down-rays 0.05 apart just past the front edge.
-		float fs = Mathf.Atan((raycastTest.distance - raycastTest2.distance) / 0.05f) * Mathf.Rad2Deg;
+		float slopeHead = Mathf.Atan((hitBlock.distance - hitHead1.distance) / 0.05f) * Mathf.Rad2Deg;
 
 
-		if (raycast1 || raycast2)
+		if (hit1 || hit2)
 		{
-			if (!raycast3 && !raycastTest3 && !raycastTest4 && fs < 60 && raycastTest2)
+			if (!hit3 && !hitHead2 && !hitHead3 && slopeHead < 60 && hitHead1)
 			{
 				// A free, walkable step lower than 3 units is not a wall, because a jump can clear
 				// it. Steps of 3 or more, or steps with anything above them, count as walls.
-				if (boxCollider2D.bounds.size.y - raycastTest2.distance < 3)
+				if (boxCollider2D.bounds.size.y - hitHead1.distance < 3)
 				{
 					isWall = false;
 				}
@@ -353,21 +353,21 @@ public class Enemy4Backup : MonoBehaviour
 	{
 		LayerMask layerMask = unchecked((int)0b_10100000_00000000_00000000_00000001);
 
-		Vector2 v2First = boxCollider2D.bounds.center + new Vector3(0, -boxCollider2D.bounds.size.y / 4);
-		Vector2 v2Second = new Vector2(boxCollider2D.bounds.size.x, boxCollider2D.bounds.size.y / 2);
-		Vector2 v2Third = new Vector2(direction, Mathf.Tan(Mathf.PI / 3));
-		float f = 0.1f / Mathf.Cos(Mathf.PI / 3);
+		Vector2 origin1 = boxCollider2D.bounds.center + new Vector3(0, -boxCollider2D.bounds.size.y / 4);
+		Vector2 size1 = new Vector2(boxCollider2D.bounds.size.x, boxCollider2D.bounds.size.y / 2);
+		Vector2 direction1 = new Vector2(direction, Mathf.Tan(Mathf.PI / 3));
+		float distance1 = 0.1f / Mathf.Cos(Mathf.PI / 3);
 
-		RaycastHit2D raycast1 = Physics2D.BoxCast(v2First, v2Second, 0, v2Third, f, layerMask);
+		RaycastHit2D hit1 = Physics2D.BoxCast(origin1, size1, 0, direction1, distance1, layerMask);
 
-		Vector2 v2Fourth = boxCollider2D.bounds.center + new Vector3(0, boxCollider2D.bounds.size.y / 4);
-		Vector2 v2Fifth = new Vector2(boxCollider2D.bounds.size.x, boxCollider2D.bounds.size.y / 2);
-		Vector2 v2Sixth = Vector2.right * direction;
-		float ff = 0.1f;
+		Vector2 origin2 = boxCollider2D.bounds.center + new Vector3(0, boxCollider2D.bounds.size.y / 4);
+		Vector2 size2 = new Vector2(boxCollider2D.bounds.size.x, boxCollider2D.bounds.size.y / 2);
+		Vector2 direction2 = Vector2.right * direction;
+		float distance2 = 0.1f;
 
-		RaycastHit2D raycast2 = Physics2D.BoxCast(v2Fourth, v2Fifth, 0, v2Sixth, ff, layerMask);
+		RaycastHit2D hit2 = Physics2D.BoxCast(origin2, size2, 0, direction2, distance2, layerMask);
 
-		if (raycast1 || raycast2)
+		if (hit1 || hit2)
 		{
 			isBlock = true;
 		}
@@ -388,32 +388,32 @@ public class Enemy4Backup : MonoBehaviour
 		float holeDepth = 4.3959556f; // jumpHeight6か7 高さ3 holeDepth7の場合 4.3871689
 
 		//とりあえずTrue Falseを返す場合
-		Vector2 v2First = boxCollider2D.bounds.center + new Vector3(0, -boxCollider2D.bounds.extents.y + holeRange + holeDepth / 2);
-		Vector2 v2Second = new Vector2(boxCollider2D.bounds.size.x, holeRange);
-		Vector2 v2Third = new Vector2(direction, 0);
-		float f = 0.1f;
-		RaycastHit2D castFirst = Physics2D.BoxCast(v2First, v2Second, 0, v2Third, f, layerMask);
+		Vector2 origin1 = boxCollider2D.bounds.center + new Vector3(0, -boxCollider2D.bounds.extents.y + holeRange + holeDepth / 2);
+		Vector2 size1 = new Vector2(boxCollider2D.bounds.size.x, holeRange);
+		Vector2 direction1 = new Vector2(direction, 0);
+		float distance1 = 0.1f;
+		RaycastHit2D castFirst = Physics2D.BoxCast(origin1, size1, 0, direction1, distance1, layerMask);
 
-		Vector2 v2Fourth = boxCollider2D.bounds.center + new Vector3(0, -boxCollider2D.bounds.extents.y + holeRange / 4);
-		Vector2 v2Fifth = new Vector2(boxCollider2D.bounds.size.x, holeRange / 2);
-		Vector2 v2Sixth = new Vector2(direction, Mathf.Tan(Mathf.PI / 3));
-		float ff = 0.1f / Mathf.Cos(Mathf.PI / 3);
+		Vector2 origin2 = boxCollider2D.bounds.center + new Vector3(0, -boxCollider2D.bounds.extents.y + holeRange / 4);
+		Vector2 size2 = new Vector2(boxCollider2D.bounds.size.x, holeRange / 2);
+		Vector2 direction2 = new Vector2(direction, Mathf.Tan(Mathf.PI / 3));
+		float distance2 = 0.1f / Mathf.Cos(Mathf.PI / 3);
 
-		RaycastHit2D castSecond = Physics2D.BoxCast(v2Fourth, v2Fifth, 0, v2Sixth, ff, layerMask);
+		RaycastHit2D castSecond = Physics2D.BoxCast(origin2, size2, 0, direction2, distance2, layerMask);
 
-		Vector2 v2Seventh = boxCollider2D.bounds.center + new Vector3(0, -boxCollider2D.bounds.extents.y + holeRange / 3);
-		Vector2 v2Eighth = new Vector2(boxCollider2D.bounds.size.x, holeRange / 2);
-		Vector2 v2Nineth = Vector2.right * direction;
-		float fff = 0.1f;
-		RaycastHit2D castThird = Physics2D.BoxCast(v2Seventh, v2Eighth, 0, v2Nineth, fff, layerMask);
+		Vector2 origin3 = boxCollider2D.bounds.center + new Vector3(0, -boxCollider2D.bounds.extents.y + holeRange / 3);
+		Vector2 size3 = new Vector2(boxCollider2D.bounds.size.x, holeRange / 2);
+		Vector2 direction3 = Vector2.right * direction;
+		float distance3 = 0.1f;
+		RaycastHit2D castThird = Physics2D.BoxCast(origin3, size3, 0, direction3, distance3, layerMask);
 
-		Vector2 v2Tenth = boxCollider2D.bounds.center + new Vector3((boxCollider2D.bounds.extents.x + 0.1f) * direction, -boxCollider2D.bounds.extents.y);
-		Vector2 v2Eleventh = Vector2.up;
-		RaycastHit2D castSide1 = Physics2D.Raycast(v2Tenth, v2Eleventh, boxCollider2D.bounds.size.y, layerMask);
+		Vector2 origin4 = boxCollider2D.bounds.center + new Vector3((boxCollider2D.bounds.extents.x + 0.1f) * direction, -boxCollider2D.bounds.extents.y);
+		Vector2 direction4 = Vector2.up;
+		RaycastHit2D castSide1 = Physics2D.Raycast(origin4, direction4, boxCollider2D.bounds.size.y, layerMask);
 
-		Vector2 v2Twelfth = boxCollider2D.bounds.center + new Vector3((boxCollider2D.bounds.extents.x + 0.1f) * direction, -boxCollider2D.bounds.extents.y);
-		Vector2 v2Thirteenth = Vector2.down;
-		RaycastHit2D castSide2 = Physics2D.Raycast(v2Twelfth, v2Thirteenth, boxCollider2D.bounds.size.y, layerMask);
+		Vector2 origin5 = boxCollider2D.bounds.center + new Vector3((boxCollider2D.bounds.extents.x + 0.1f) * direction, -boxCollider2D.bounds.extents.y);
+		Vector2 direction5 = Vector2.down;
+		RaycastHit2D castSide2 = Physics2D.Raycast(origin5, direction5, boxCollider2D.bounds.size.y, layerMask);
 
 		// A hole is only reported when there is something in the high band (castFirst) but nothing
 		// in front at foot height (castSecond, castThird). The vertical probe length just past the

@@ -1390,11 +1390,11 @@ public class Enemy5 : MonoBehaviour
     /// </summary>
     void Flip(Vector3 pos)
     {
-        int tmpValue = (int)Mathf.Sign(pos.x - boxCollider2D.bounds.center.x);
+        int lookDirection = (int)Mathf.Sign(pos.x - boxCollider2D.bounds.center.x);
 
-        if (direction != tmpValue)
+        if (direction != lookDirection)
         {
-            transform.localRotation = Quaternion.Euler(0, 90 - tmpValue * 90, 0);
+            transform.localRotation = Quaternion.Euler(0, 90 - lookDirection * 90, 0);
 
             // Rotating 180° about Y mirrors the collider across the pivot. Shifting the pivot by
             // twice the pivot-to-centre offset compensates for that, keeping the body from jumping
@@ -1448,7 +1448,7 @@ public class Enemy5 : MonoBehaviour
 
     void Move(Vector3 pos, float sp)
     {
-        int tmpValue = (int)Mathf.Sign(pos.x - boxCollider2D.bounds.center.x);
+        int lookDirection = (int)Mathf.Sign(pos.x - boxCollider2D.bounds.center.x);
 
 
         // Against a block, stored momentum is cleared first, so the lerp below restarts from rest
@@ -1462,7 +1462,7 @@ public class Enemy5 : MonoBehaviour
         // The enemy moves along the slope: X takes its sign from the target's side, and Y follows
         // the slope direction. The velocity covers about 5 × deltaTime of the remaining gap each
         // frame.
-        velocity = Vector2.Lerp(velocity, new Vector2(tmpValue * Mathf.Abs(slopeDirection.x) * sp, slopeDirection.y * sp), 5 * Time.deltaTime);
+        velocity = Vector2.Lerp(velocity, new Vector2(lookDirection * Mathf.Abs(slopeDirection.x) * sp, slopeDirection.y * sp), 5 * Time.deltaTime);
 
 
         rigidBody2D.sharedMaterial.friction = 0;
@@ -1502,11 +1502,11 @@ public class Enemy5 : MonoBehaviour
 
     void FixedFloat(Vector3 pos)
     {
-        int tmpValue = (int)Mathf.Sign(pos.x - boxCollider2D.bounds.center.x);
+        int lookDirection = (int)Mathf.Sign(pos.x - boxCollider2D.bounds.center.x);
 
         // This adds 1 unit/s per second toward the target's side. It runs every physics step while
         // jumping.
-        rigidBody2D.velocity += new Vector2(tmpValue * Time.fixedDeltaTime, 0);
+        rigidBody2D.velocity += new Vector2(lookDirection * Time.fixedDeltaTime, 0);
     }
 
     void AnimatorPlayClip(string animatorClip)
